@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class EditorCameraManager : MonoBehaviour
+{
+    public float speed = 5;
+    public Editor1 editor;
+    public ThemeManager tm;
+
+    public UnityEngine.UI.Button Up;
+
+    // Use this for initialization
+    void Start()
+    {
+        Vector3 t = transform.position;
+        t.z = GlobalValues.MainValues.lastEditorPos;
+        transform.position = t;
+        tm.ChangeTheme(0, false);
+    }
+
+    public void SavePos()
+    {
+        GlobalValues.MainValues.lastEditorPos = transform.position.z;
+    }
+
+    int t;
+	// Update is called once per frame
+	void Update () {
+        Vector3 t = transform.position;
+        t.z = Mathf.Clamp(t.z + Input.GetAxis("Vertical") * Time.deltaTime * speed * 10, 0, 8181);
+        int th = 1;
+        int sh = 0;
+        int lt = -2;
+        while (sh < editor.themes.Length)
+        {
+            if (editor.themes[sh].Tile < t.z + 0.5f && editor.themes[sh].Tile > lt)
+            {
+                lt = editor.themes[sh].Tile;
+                th = editor.themes[sh].ThemeID;
+            }
+            sh++;
+        }
+        transform.position = t;
+
+        if (this.t != th)
+        {
+            tm.ChangeTheme(th, false);
+            this.t = th;
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using UnityEngine;
+
+public class EnemyDesign : MonoBehaviour {
+    public static MyDelegate events;
+    public short type;
+    public bool geralType;
+    [System.Serializable]
+    public class EnemyStyleSetting
+    {
+        public int type;
+        public GameObject[] style;
+    }
+    public EnemyStyleSetting[] styles;
+    public GameObject[] defaultStyle;
+
+    private void Start()
+    {
+        events += OnChange;
+        OnChange();
+    }
+
+    private void OnDestroy()
+    {
+        events -= OnChange;
+    }
+
+    void OnChange()
+    {
+        bool triggered;
+        if (geralType)
+        {
+            if (GlobalValues.MainValues.levelStyle[0] == 0)
+            {
+                UseDefault();
+                return;
+            }
+            else
+            {
+                if (GlobalValues.MainValues.levelStyle[0] < 1) return;
+                bool defaultUsed;
+                defaultUsed = true;
+                foreach (EnemyStyleSetting es in styles)
+                {
+                    if (es.type != GlobalValues.MainValues.levelStyle[0])
+                        foreach (GameObject me in es.style)
+                            me.SetActive(false);
+                }
+                foreach (EnemyStyleSetting es in styles)
+                {
+                    if (es.type == GlobalValues.MainValues.levelStyle[0])
+                    {
+                        defaultUsed = false;
+                        HideDefault();
+                        foreach (GameObject me in es.style)
+                            me.SetActive(true);
+                    }
+                }
+                if (defaultUsed)
+                {
+                    UseDefault();
+                }
+                return;
+            }
+        }
+        triggered = true;
+        foreach (EnemyStyleSetting es in styles)
+        {
+            if (es.type != GlobalValues.MainValues.levelStyle[type])
+                foreach (GameObject me in es.style)
+                    me.SetActive(false);
+        }
+        foreach (EnemyStyleSetting es in styles)
+        {
+            if (es.type == GlobalValues.MainValues.levelStyle[type])
+            {
+                triggered = false;
+                HideDefault();
+                foreach (GameObject me in es.style)
+                    me.SetActive(true);
+            }
+        }
+        if (triggered)
+        {
+            UseDefault();
+        }
+    }
+
+    private void UseDefault()
+    {
+        foreach (EnemyStyleSetting es in styles)
+        {
+            foreach (GameObject me in es.style)
+                me.SetActive(false);
+        }
+        foreach (GameObject de in defaultStyle)
+        {
+            de.SetActive(true);
+        }
+    }
+
+    private void HideDefault()
+    {
+        foreach (GameObject de in defaultStyle)
+        {
+            de.SetActive(false);
+        }
+    }
+}

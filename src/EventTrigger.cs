@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class EventTrigger : MonoBehaviour {
+    string description = "Useless Script";
+}
