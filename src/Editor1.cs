@@ -7,7 +7,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using static GlobalValues;
+using GlobalValues;
 
 public class Editor1 : MonoBehaviour
 {

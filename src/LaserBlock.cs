@@ -59,7 +59,7 @@ public class LaserBlock : MonoBehaviour
             for(int i = 0; i < xEffector.Length; i++)
             {
                 if(xEffector[i])
-                    GlobalValues.MainValues.gameEvents.grid[0, i + 2, z] = 0;
+                    GlobalValues.MainValues.gameEvents.j[0, i + 2, z] = 0;
             }
         }
         if(left != null)
@@ -76,7 +76,7 @@ public class LaserBlock : MonoBehaviour
                     for(int i = 0; i < xEffector.Length; i++)
                     {
                         if(xEffector[i])
-                            GlobalValues.MainValues.gameEvents.grid[0, i + 2, z] = 6;
+                            GlobalValues.MainValues.gameEvents.j[0, i + 2, z] = 6;
                     }
                 }
             }
@@ -91,7 +91,7 @@ public class LaserBlock : MonoBehaviour
             for(int i = 0; i < xnEffector.Length; i++)
             {
                 if(xnEffector[i])
-                    GlobalValues.MainValues.gameEvents.grid[0, i + 2, z] = 0;
+                    GlobalValues.MainValues.gameEvents.j[0, i + 2, z] = 0;
             }
         }
         if(right != null)
@@ -108,7 +108,7 @@ public class LaserBlock : MonoBehaviour
                     for(int i = 0; i < xnEffector.Length; i++)
                     {
                         if(xnEffector[i])
-                            GlobalValues.MainValues.gameEvents.grid[0, i + 2, z] = 6;
+                            GlobalValues.MainValues.gameEvents.j[0, i + 2, z] = 6;
                     }
                 }
             }
@@ -126,9 +126,9 @@ public class LaserBlock : MonoBehaviour
                 if(yEffector[i])
                 {
                     if(state)
-                        GlobalValues.MainValues.gameEvents.grid[0, x + 3, z - (i + 1)] = 6;
+                        GlobalValues.MainValues.gameEvents.j[0, x + 3, z - (i + 1)] = 6;
                     else
-                        GlobalValues.MainValues.gameEvents.grid[0, x + 3, z - (i + 1)] = 0;
+                        GlobalValues.MainValues.gameEvents.j[0, x + 3, z - (i + 1)] = 0;
                 }
             }
         }
@@ -249,7 +249,7 @@ public class LaserBlock : MonoBehaviour
                     for(int i = 0; i < xEffector.Length; i++)
                     {
                         if(xEffector[i])
-                            GlobalValues.MainValues.gameEvents.grid[0, i + 2, z] = 6;
+                            GlobalValues.MainValues.gameEvents.j[0, i + 2, z] = 6;
                     }
                 }
                 else
@@ -271,7 +271,7 @@ public class LaserBlock : MonoBehaviour
                     for(int i = 0; i < xnEffector.Length; i++)
                     {
                         if(xnEffector[i])
-                            GlobalValues.MainValues.gameEvents.grid[0, i + 2, z] = 6;
+                            GlobalValues.MainValues.gameEvents.j[0, i + 2, z] = 6;
                     }
                 }
                 else
@@ -291,7 +291,7 @@ public class LaserBlock : MonoBehaviour
                 for(int i = 0; i < yEffector.Length; i++)
                 {
                     if(yEffector[i])
-                        GlobalValues.MainValues.gameEvents.grid[0, x + 3, z - (i + 1)] = 6;
+                        GlobalValues.MainValues.gameEvents.j[0, x + 3, z - (i + 1)] = 6;
                 }
             }
         }
@@ -301,12 +301,12 @@ public class LaserBlock : MonoBehaviour
                 SetStateFront(false);
         }
 
-        GlobalValues.MainValues.gameEvents.grid[0, x + 3, z] = 5;
+        GlobalValues.MainValues.gameEvents.j[0, x + 3, z] = 5;
     }
 
     public IEnumerator DynamicUpdate(bool falling, int x, int z)
     {
-        GlobalValues.MainValues.gameEvents.grid[0, this.x + 3, this.z] = 0;
+        GlobalValues.MainValues.gameEvents.j[0, this.x + 3, this.z] = 0;
 
         SetStateLeft(false);
         SetStateRight(false);

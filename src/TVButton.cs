@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TvButton : MonoBehaviour
+public class ButtonPlate : MonoBehaviour
 {
     public static TriggerEvent events;
 

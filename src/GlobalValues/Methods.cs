@@ -26,8 +26,8 @@
 				while(!stop){
 				// Starts at the file count and counts up until a name is free, e.g. 12 files gives
 				// level00012.
-				int i = System.IO.Directory.GetFiles(Application.persistentDataPath + "/Levels").Length + ib;
-				string p = Application.persistentDataPath + "/Levels/level" + new string('0', 5 - Convert.ToString(i).Length) + Convert.ToString(i);
+				int i = System.IO.Directory.GetFiles(Application.persistentDataPath + "/levels").Length + ib;
+				string p = Application.persistentDataPath + "/levels/level" + new string('0', 5 - Convert.ToString(i).Length) + Convert.ToString(i);
 				
 				if(!FileBrowserHelpers.FileExists(p)){
 					stop = true;
