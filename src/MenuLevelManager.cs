@@ -72,8 +72,9 @@ public class MenuLevelManager : MonoBehaviour
 
     void GetAllLevels () {
         string[] toRename = Directory.GetFiles (Application.persistentDataPath + "/levels");
+        Array.Sort (toRename, StringComparer.Ordinal);
         for (int i = 0; i < toRename.Length; i++) {
-            // Renames every file in listing order, zero-padded to five digits: i = 42 gives
+            // Renames every file in name order, zero-padded to five digits: i = 42 gives
             // "level00042". From index 100000 the pad count is negative and the string constructor
             // throws.
             toRename [i] = FileBrowserHelpers.RenameFile (toRename[i], "level" + new string ('0', 5 - Convert.ToString (i).Length) + Convert.ToString (i));

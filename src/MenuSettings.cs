@@ -39,6 +39,7 @@ public class MenuSettings : MonoBehaviour
         Debug.Log(PlayerPrefs.GetString("UserName").Length);
 
         sensibility.value = PlayerPrefs.GetFloat("Sensibility");
+        playerName.text = PlayerPrefs.GetString("UserName");
         senseIndicator.text = string.Format("Sensibility: {0}", PlayerPrefs.GetFloat("Sensibility"));
     }
 
