@@ -134,10 +134,10 @@ public class GameEvents : MonoBehaviour
                 iBackup[k, m] = a[k, m];
             }
         }
-        if(iBackup[2, 2] == 0)
+        if(iBackup[3, 2] == 0)
         {
-            i[2, 2] = 1;
-            iBackup[2, 2] = 1;
+            i[3, 2] = 1;
+            iBackup[3, 2] = 1;
         }
         if (GlobalValues.MainValues.startPortal)
         {
