@@ -175,6 +175,7 @@ namespace Host
             RectTransform panel = Ui.Panel("Result", null);
             UIController ui = panel.gameObject.AddComponent<UIController>();
             ui.anim = panel.gameObject.AddComponent<Animator>();
+            ui.boxMax = 3;
             ui.levelName = Ui.Label("LevelName", panel, "Level");
             ui.levelAuthor = Ui.Label("LevelAuthor", panel);
             ui.finalPercentage = Ui.Label("FinalPercent", panel, "0%");

@@ -622,7 +622,7 @@ public class GameEvents : MonoBehaviour
                     superjumpEffect.SetActive(false);
                     shadow.SetActive(true);
                 }
-                jumpingHeight = h[Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart)];
+                jumpingHeight = h[Mathf.Clamp(Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart), 0, h.Length - 1)];
                 transform.position = transpos;
             }
             if (isJumping == 1)
@@ -672,7 +672,7 @@ public class GameEvents : MonoBehaviour
                     gameManager.ballRenderer.GetComponent<ShakeObject>().TriggerOff();
                     gameManager.particleEffect.GetComponent<ShakeObject>().TriggerOff();
                 }
-                jumpingHeight = h[Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart)];
+                jumpingHeight = h[Mathf.Clamp(Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart), 0, h.Length - 1)];
                 transform.position = transpos;
                 return;
             }
@@ -709,7 +709,7 @@ public class GameEvents : MonoBehaviour
                     superjumpEffect.SetActive(false);
                     shadow.SetActive(true);
                 }
-                jumpingHeight = h[Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart)];
+                jumpingHeight = h[Mathf.Clamp(Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart), 0, h.Length - 1)];
                 transform.position = transpos;
             }
             #endregion
@@ -748,7 +748,7 @@ public class GameEvents : MonoBehaviour
                     gameManager.ballRenderer.GetComponent<ShakeObject>().TriggerOff();
                     gameManager.particleEffect.GetComponent<ShakeObject>().TriggerOff();
                 }
-                jumpingHeight = h[Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart)];
+                jumpingHeight = h[Mathf.Clamp(Mathf.RoundToInt(transform.position.z) - Mathf.RoundToInt(jumpStart), 0, h.Length - 1)];
                 transform.position = transpos;
             }
             #endregion

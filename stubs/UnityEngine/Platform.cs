@@ -141,7 +141,9 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+            string trace = exception.StackTrace ?? "";
+            Console.Error.WriteLine(trace);
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, trace);
         }
     }
 
