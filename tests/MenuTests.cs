@@ -1,10 +1,147 @@
 using System.IO;
+using System.Linq;
+using GlobalValues;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
     public class MenuTests
     {
+        // Three stored levels: Alpha, Beta and Gamma (password "secret"); the menu is restarted to
+        // list them.
+        static Session Stored()
+        {
+            Session s = new Session();
+            Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Alpha", gems: 2, crowns: 1), Levels.Straight(10, (3, "1,1,1:100,1,1")));
+            Levels.Save(Path.Combine(s.Levels, "level00001"), Levels.Header("Beta"), Levels.Straight(10));
+            Levels.Save(Path.Combine(s.Levels, "zz-import.rsr"), Levels.Header("Gamma", "secret"), Levels.Straight(10));
+            s.Restart();
+            return s;
+        }
+
+        // Stored() levels get these names in the menu's renaming: the files in name order.
+        static string PathOf(string levelName, Session s)
+        {
+            return Path.Combine(s.Levels, "level0000" + System.Array.IndexOf(new[] { "Alpha", "Beta", "Gamma" }, levelName)).Replace('\\', '/');
+        }
+
+        [Fact]
+        public void ListsValidLevelsAndDropsInvalidFiles()
+        {
+            using (Session s = Stored())
+            {
+                File.WriteAllText(Path.Combine(s.Levels, "notes.txt"), "not a level file at all");
+                File.WriteAllBytes(Path.Combine(s.Levels, "tiny"), new byte[] { 1, 2, 3 });
+                s.Restart();
+                string screen = s.Show();
+                Assert.Contains("button Row(Clone) \"Alpha\" \"false\" \": 2\"", screen);
+                Assert.Contains("\"Beta\"", screen);
+                Assert.Contains("\"Gamma\"", screen);
+                string[] files = Directory.GetFiles(s.Levels).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+                Assert.Equal(3, files.Length);
+                Assert.All(files, f => Assert.Matches("^level0000[0-4]$", f));
+            }
+        }
+
+        [Fact]
+        public void PlayAndEditHandTheLevelToTheirScenes()
+        {
+            using (Session s = Stored())
+            {
+                string beta = PathOf("Beta", s);
+                s.Run("click Beta", "click PlayLevel");
+                Assert.Equal(1, Player.SceneIndex);
+                Assert.Equal(beta, MainValues.levelPath);
+                s.Run("wait 0.1");
+                Assert.Contains("text LevelName: \"Beta\"", s.Show());
+
+                s.Restart();
+                s.Run("click Beta", "click EditLevel");
+                Assert.Equal(2, Player.SceneIndex);
+                Assert.Equal(beta, MainValues.levelPath);
+            }
+        }
+
+        [Fact]
+        public void PasswordGuardsEditing()
+        {
+            using (Session s = Stored())
+            {
+                s.Run("click Gamma", "click EditLevel");
+                Assert.Contains("panel PasswordDialog", s.Show());
+                s.Run("click EnterPassword");
+                s.Run("type Password wrong", "click EnterPassword");
+                Assert.Equal(0, Player.SceneIndex);
+                s.Run("type Password secret", "click EnterPassword");
+                Assert.Equal(2, Player.SceneIndex);
+                Assert.Equal(PathOf("Gamma", s), MainValues.levelPath);
+            }
+        }
+
+        [Fact]
+        public void DeleteAsksFirst()
+        {
+            using (Session s = Stored())
+            {
+                string alpha = PathOf("Alpha", s);
+                s.Run("click Alpha", "click DeleteLevel", "click No");
+                Assert.True(File.Exists(alpha));
+                Assert.DoesNotContain("panel DeleteDialog", s.Show());
+                s.Run("click DeleteLevel", "click Yes");
+                Assert.False(File.Exists(alpha));
+                Assert.DoesNotContain("\"Alpha\"", s.Show());
+            }
+        }
+
+        [Fact]
+        public void ExportAndImportGoThroughTheFileDialog()
+        {
+            using (Session s = Stored())
+            {
+                string export = Path.Combine(s.Data, "exported.rsr");
+                s.Run("click Alpha", "click ExportLevel");
+                Assert.Contains("dialog \"Export Level\" (save), filter: Level (.rsr)", s.Show());
+                s.Run("pick " + export);
+                Assert.Equal(File.ReadAllBytes(PathOf("Alpha", s)), File.ReadAllBytes(export));
+
+                s.Run("click DeleteLevel", "click Yes", "click Import");
+                Assert.Contains("dialog \"Add New Level\" (load)", s.Show());
+                s.Run("pick " + export);
+                Assert.Contains("\"Alpha\"", s.Show());
+                Assert.Equal(3, Directory.GetFiles(s.Levels).Length);
+
+                string junk = Path.Combine(s.Data, "junk.rsr");
+                File.WriteAllText(junk, "this is no level file");
+                s.Run("click Import", "pick " + junk);
+                Assert.Equal(3, Directory.GetFiles(s.Levels).Length);
+            }
+        }
+
+        [Fact]
+        public void NewAndFanmadeOpenTheEditor()
+        {
+            using (Session s = new Session())
+            {
+                s.Run("click New");
+                Assert.Equal(2, Player.SceneIndex);
+                s.Run("wait 0.1");
+                Assert.Equal(Path.Combine(s.Levels, "level00000").Replace('\\', '/'), MainValues.levelPath);
+
+                s.Restart();
+                string fanmade = Path.Combine(s.Data, "fan.txt");
+                File.WriteAllText(fanmade, "name=fan\ndata=1,1,1,1,1,1,1,2,1,1");
+                s.Run("click ImportFanmade", "pick " + fanmade);
+                Assert.Equal(2, Player.SceneIndex);
+                Assert.Equal(fanmade, MainValues.fanmadePath);
+                s.Run("wait 0.1");
+                Editor1 editor = Object.FindObjectOfType<Editor1>();
+                // The file lists the far row first: its row 2 holds a 2, mapped to ground 3.
+                Assert.Equal(3, editor.levelData[2, 1].ID);
+                Assert.Equal(1, editor.levelData[2, 2].ID);
+            }
+        }
+
         [Fact]
         public void SettingsAreKeptAcrossRuns()
         {
@@ -15,7 +152,49 @@ namespace Tests
                 s.Restart();
                 string screen = s.Show();
                 Assert.Contains("slider Sensibility: 2.5", screen);
-                Assert.Contains("text SensibilityLabel: \"Sensibility: 2.5\"", screen);
+                Assert.Contains("text NameLabel: \"Ada\"", screen);
+
+                s.Run("slide Sensibility 0.5");
+                s.Restart();
+                Assert.Contains("slider Sensibility: 1", s.Show());
+            }
+        }
+
+        [Fact]
+        public void MenuAnimatesAndColours()
+        {
+            using (Session s = new Session())
+            {
+                Assert.Equal(RenderSettings.fogColor, Camera.main.backgroundColor);
+                RectTransform play = (RectTransform)GameObject.Find("Play").transform;
+                Vector2 letter = ((RectTransform)GameObject.Find("Letter1").transform).anchoredPosition;
+                s.Run("wait 1.5");
+                Assert.True(play.anchoredPosition.x > 300);
+                Assert.NotEqual(letter, ((RectTransform)GameObject.Find("Letter1").transform).anchoredPosition);
+
+                s.Run("click Options", "wait 1.2");
+                Assert.Contains("panel Front at (0, 720)", s.Show());
+                s.Run("click CloseSettings", "wait 1.2");
+                s.Run("click Play", "wait 1.2");
+                Assert.Contains("panel Front at (0, -720)", s.Show());
+                Assert.Contains("panel Back at (0, 360)", s.Show());
+
+                s.Run("click OpenUnlock", "type UnlockPassword guess", "click Unlock");
+                Assert.Equal(0, Player.SceneIndex);
+            }
+        }
+
+        [Fact]
+        public void ErrorsShowInTheAlertAndSaveToTheLog()
+        {
+            using (Session s = new Session())
+            {
+                Debug.LogError("Something broke");
+                Assert.Contains("text AlertText: \"Something broke", s.Show());
+                s.Run("click SaveLog");
+                Assert.Contains("Something broke", File.ReadAllText(Path.Combine(s.Data, "LastLog.txt")));
+                s.Run("click Hide");
+                Assert.DoesNotContain("panel Alert", s.Show());
             }
         }
     }

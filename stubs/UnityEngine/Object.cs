@@ -255,13 +255,12 @@ namespace UnityEngine
                 child.gameObject.CollectChildren(list, includeInactive);
         }
 
+        // The first active object of that name, in hierarchy order.
         public static GameObject Find(string name)
         {
-            foreach (Object o in Runtime.AllObjectsOfType(typeof(Transform)))
-            {
-                GameObject go = ((Transform)o).gameObject;
-                if (go.name == name && go.activeInHierarchy) return go;
-            }
+            foreach (GameObject root in Runtime.roots.ToArray())
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                    if (t.name == name) return t.gameObject;
             return null;
         }
     }
