@@ -57,11 +57,11 @@ public class Editor1 : MonoBehaviour
 	private void Start()
     {
         //设置开关状态
-        checkMark.SetActive(levelSettings[8] == "false");
-        checkMark2.SetActive(levelSettings[9] == "false");
-        checkMark3.SetActive(levelSettings[2] == "false");
-        checkMark4.SetActive(levelSettings[0] == "false");
-        Wangge.SetActive(levelSettings[2] == "false");
+        checkMark.SetActive(levelSettings[8] == "true");
+        checkMark2.SetActive(levelSettings[9] == "true");
+        checkMark3.SetActive(levelSettings[2] == "true");
+        checkMark4.SetActive(levelSettings[0] == "true");
+        Wangge.SetActive(levelSettings[2] == "true");
         //设置屏幕旋转
         Screen.orientation = ScreenOrientation.PortraitUpsideDown;
         if(themes.Length == 0) 
