@@ -143,6 +143,21 @@ public class ManagerDynamicGroups : MonoBehaviour
     {
         moving = true;
         Cells();
+        // What rides on the group is found at its new cells by its neighbours from now on; the
+        // collision cells move once the tiles are there.
+        List<KeyValuePair<int[], TileGenerator.Storage>> visuals = new List<KeyValuePair<int[], TileGenerator.Storage>>();
+        foreach (int[] at in cell.Values)
+        {
+            visuals.Add(new KeyValuePair<int[], TileGenerator.Storage>(at, tileGenerator.levelVisuals[at[0] + 1, at[1]]));
+            tileGenerator.levelVisuals[at[0] + 1, at[1]] = new TileGenerator.Storage();
+        }
+        foreach (KeyValuePair<int[], TileGenerator.Storage> v in visuals)
+        {
+            if (v.Key[0] + 1 + dx >= 0 && v.Key[0] + 1 + dx < tileGenerator.levelVisuals.GetLength(0) && v.Key[1] + dz >= 0)
+            {
+                tileGenerator.levelVisuals[v.Key[0] + 1 + dx, v.Key[1] + dz] = v.Value;
+            }
+        }
         foreach (DynamicMove riding in GetComponentsInChildren<DynamicMove>())
         {
             riding.Trigger(false, dx, dz);
@@ -169,13 +184,10 @@ public class ManagerDynamicGroups : MonoBehaviour
         // The cells move together: all are read and cleared first, then written at their new place.
         List<KeyValuePair<int[], byte>> ground = new List<KeyValuePair<int[], byte>>();
         List<KeyValuePair<int[], byte>> enemies = new List<KeyValuePair<int[], byte>>();
-        List<KeyValuePair<int[], TileGenerator.Storage>> visuals = new List<KeyValuePair<int[], TileGenerator.Storage>>();
         foreach (KeyValuePair<Transform, int[]> tile in cell)
         {
             int[] at = tile.Value;
             ground.Add(Take(gameEvents.i, at[0] + 1, at[1]));
-            visuals.Add(new KeyValuePair<int[], TileGenerator.Storage>(new[] { at[0] + 1, at[1] }, tileGenerator.levelVisuals[at[0] + 1, at[1]]));
-            tileGenerator.levelVisuals[at[0] + 1, at[1]] = new TileGenerator.Storage();
             foreach (LevelDecompiler.CollisionBlock block in Footprint(origin[tile.Key]))
             {
                 enemies.Add(Take(gameEvents.j, block.yLayer, at[0] + block.x + 3, at[1] + block.z));
@@ -190,10 +202,6 @@ public class ManagerDynamicGroups : MonoBehaviour
         foreach (KeyValuePair<int[], byte> c in enemies)
         {
             Put(gameEvents.j, c.Key[0], c.Key[1] + dx, c.Key[2] + dz, c.Value);
-        }
-        foreach (KeyValuePair<int[], TileGenerator.Storage> v in visuals)
-        {
-            tileGenerator.levelVisuals[v.Key[0] + dx, v.Key[1] + dz] = v.Value;
         }
         moving = false;
     }

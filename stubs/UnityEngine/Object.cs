@@ -82,6 +82,14 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keptOnLoad = true;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (Object o in Runtime.AllObjectsOfType(typeof(T)))
+                if (((Component)o).gameObject.activeInHierarchy) found.Add((T)o);
+            return found.ToArray();
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (Object o in Runtime.AllObjectsOfType(typeof(T)))
