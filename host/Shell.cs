@@ -69,10 +69,26 @@ namespace Host
 
         static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
+        // Runs frames; a scene loaded meanwhile gets one more, so that its objects have started.
         static string Frames(int count)
         {
+            int scene = Player.SceneIndex;
             for (int i = 0; i < count; i++) Player.RunFrame();
+            if (Player.SceneIndex != scene) Player.RunFrame();
             return "";
+        }
+
+        // A UI event's handler that throws is reported, as the engine's event system does.
+        static void Send(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         static string Wait(float seconds)
@@ -100,7 +116,7 @@ namespace Host
         {
             Button button = Find<Button>(name);
             if (button == null || !button.interactable) return "no button " + name;
-            button.onClick.Invoke();
+            Send(button.onClick.Invoke);
             return Frames(1);
         }
 
@@ -110,8 +126,11 @@ namespace Host
             InputField field = Find<InputField>(parts[0]);
             if (field == null) return "no field " + parts[0];
             string text = parts.Length > 1 ? parts[1] : "";
-            field.text = text;
-            field.onEndEdit.Invoke(text);
+            Send(() =>
+            {
+                field.text = text;
+                field.onEndEdit.Invoke(text);
+            });
             return Frames(1);
         }
 
@@ -120,7 +139,8 @@ namespace Host
             string[] parts = rest.Split(' ');
             Slider slider = Find<Slider>(parts[0]);
             if (slider == null) return "no slider " + parts[0];
-            slider.value = Number(parts[1]);
+            float value = Number(parts[1]);
+            Send(() => slider.value = value);
             return Frames(1);
         }
 
@@ -130,9 +150,10 @@ namespace Host
             Transform target = Find<Transform>(parts[0]);
             if (target == null) return "no object " + parts[0];
             PointerEventData data = new PointerEventData();
-            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-            Wait(Number(parts[1]));
-            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            float seconds = Number(parts[1]);
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) Send(() => h.OnPointerDown(data));
+            Wait(seconds);
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) Send(() => h.OnPointerUp(data));
             return Frames(1);
         }
 

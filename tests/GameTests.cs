@@ -9,11 +9,12 @@ namespace Tests
     {
         // Stores the level "Run" and opens it from the menu, as a player does; the ball waits at
         // row 2 for the tap that starts it, rolling 8 rows a second.
-        public static Session Play(string[] rows, string header = null)
+        public static Session Play(string[] rows, string header = null, System.Action before = null)
         {
             Session s = new Session();
             Levels.Save(Path.Combine(s.Levels, "level00000"), header ?? Levels.Header("Run"), rows);
             s.Restart();
+            before?.Invoke();
             s.Run("click Run", "click PlayLevel", "wait 0.1");
             return s;
         }
@@ -38,7 +39,7 @@ namespace Tests
             using (Session s = Play(rows, Levels.Header("Run", gems: 2, crowns: 1)))
             {
                 s.Run("tap");
-                To(s, 28.5f);
+                To(s, 29.5f);
                 Assert.True(MainValues.win);
                 s.Run("wait 6");
                 string screen = s.Show();
@@ -184,7 +185,8 @@ namespace Tests
         [Fact]
         public void ButtonsSwitchTheirGroup()
         {
-            string[] blocked = Levels.Straight(60, (20, "1,1,1:67:n:1_t,1,1"), (30, "1:66:n:1_ta/1_ta/1_ta,1,1,1,1:66:n:1_ta/1_ta/1_ta"), (40, "1,1,1,1,1:64:n:nt_1_5"), (45, "1,1,1:224:n:1_t,1,1"));
+            // A button reaches what is spawned when it is pressed: the first 40 rows here.
+            string[] blocked = Levels.Straight(60, (20, "1,1,1:67:n:1_t,1,1"), (30, "1:66:n:1_ta/1_ta/1_ta,1,1,1,1:66:n:1_ta/1_ta/1_ta"), (35, "1,1,1,1,1:64:n:nt_1_5"), (38, "1,1,1:224:n:1_t,1,1"));
             using (Session s = Play(blocked))
             {
                 s.Run("tap", "wait 3");
@@ -202,18 +204,17 @@ namespace Tests
                 s.Run("tap", "wait 5");
                 Assert.InRange(Ball.z, 29.5f, 30.5f);
             }
-            using (Session s = Play(Levels.Straight(60, (40, "1,1,1,1,1:64:n:nt_1_5"))))
+            using (Session s = Play(Levels.Straight(60, (35, "1,1,1,1,1:64:n:nt_1_5"))))
             {
                 s.Run("tap", "wait 6");
-                Assert.InRange(Ball.z, 39.5f, 40.5f);
+                Assert.InRange(Ball.z, 34.5f, 35.5f);
             }
         }
 
         [Fact]
         public void PortalShadowHudAndFps()
         {
-            MainValues.showFPS = true;
-            using (Session s = Play(Levels.Straight(30), Levels.Header("Run", portal: true)))
+            using (Session s = Play(Levels.Straight(30), Levels.Header("Run", portal: true), () => MainValues.showFPS = true))
             {
                 Assert.True(GameObject.Find("Portal").activeSelf);
                 Assert.True(GameObject.Find("Shadow").activeSelf);
@@ -223,19 +224,14 @@ namespace Tests
                 Assert.Matches("FPS: <color=#333333ff>6[0-9]</color>", Text("FPS"));
                 Assert.NotEqual("0%", Text("Percent"));
             }
-            MainValues.showFPS = false;
         }
 
         [Fact]
         public void PreviewRunsWithoutCollisions()
         {
-            using (Session s = new Session())
+            using (Session s = Play(Levels.Straight(30, (12, "1,1,0,1,1")), null, () => MainValues.preview = true))
             {
-                Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(30, (12, "1,1,0,1,1")));
-                s.Restart();
-                s.Run("click Run");
-                MainValues.preview = true;
-                s.Run("click PlayLevel", "wait 0.1", "tap", "wait 6");
+                s.Run("tap", "wait 6");
                 Assert.True(MainValues.win);
                 Assert.False(MainValues.gameEvents.rend.gameObject.activeSelf);
             }

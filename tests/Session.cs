@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Host;
 using SimpleFileBrowser;
 using UnityEngine;
@@ -28,15 +31,35 @@ namespace Tests
 
         public string Levels { get { return Path.Combine(Data, "levels"); } }
 
+        // The game's static fields as a new process has them, taken before the first run.
+        static readonly List<KeyValuePair<FieldInfo, object>> initial = Statics();
+
+        static List<KeyValuePair<FieldInfo, object>> Statics()
+        {
+            List<KeyValuePair<FieldInfo, object>> fields = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type type in typeof(LevelDecompiler).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) fields.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+            }
+            return fields;
+        }
+
+        static object Copy(object value)
+        {
+            if (value is Array array) return array.Clone();
+            if (value is IList list) return Activator.CreateInstance(value.GetType(), list);
+            return value;
+        }
+
         // A new start of the program on the same data folder.
         public void Restart()
         {
             FileBrowser.Cancel();
             Player.Reset();
-            foreach (Type type in typeof(LevelDecompiler).Assembly.GetTypes())
-            {
-                if (type.TypeInitializer != null && !type.ContainsGenericParameters) type.TypeInitializer.Invoke(null, null);
-            }
+            foreach (KeyValuePair<FieldInfo, object> f in initial) f.Key.SetValue(null, Copy(f.Value));
             Shell = new Shell(Data);
         }
 
