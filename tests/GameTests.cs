@@ -227,6 +227,25 @@ namespace Tests
         }
 
         [Fact]
+        public void MusicPlaysFromTheStartPositionsOffset()
+        {
+            using (Session s = new Session())
+            {
+                string song = Path.Combine(s.Data, "song.mp3");
+                File.WriteAllBytes(song, new byte[] { 1, 2, 3, 4, 5, 6 });
+                Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(40), null, null, song);
+                s.Restart();
+                MainValues.startPos = 16;
+                s.Run("click Run", "click PlayLevel", "wait 0.1", "tap");
+                AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, music.clip.data);
+                Assert.True(music.isPlaying);
+                Assert.Equal(2f, music.time, 3);
+                Assert.InRange(Ball.z, 18f, 18.5f);
+            }
+        }
+
+        [Fact]
         public void PreviewRunsWithoutCollisions()
         {
             using (Session s = Play(Levels.Straight(30, (12, "1,1,0,1,1")), null, () => MainValues.preview = true))

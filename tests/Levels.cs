@@ -1,5 +1,6 @@
 using System.IO;
 using GlobalValues;
+using SimpleFileBrowser;
 using UnityEngine;
 
 namespace Tests
@@ -16,10 +17,17 @@ namespace Tests
             return string.Join(";", "RSR380-1b", name, "false", password, speed, "0", gems, crowns, portal ? "true" : "false", invincible ? "true" : "false", "false", "");
         }
 
-        public static void Save(string path, string header, string[] rows, ThemeCapsule[] themes = null, FilterCapsule[] filters = null)
+        // music: a file picked in LevelDecompiler.LoadMusic's dialog.
+        public static void Save(string path, string header, string[] rows, ThemeCapsule[] themes = null, FilterCapsule[] filters = null, string music = null)
         {
             GameObject go = new GameObject("LevelWriter");
             LevelDecompiler writer = go.AddComponent<LevelDecompiler>();
+            if (music != null)
+            {
+                writer.LoadMusic();
+                FileBrowser.Pick(music);
+                Player.RunFrame();
+            }
             string[] fields = header.Split(';');
             fields[5] = rows.Length.ToString();
             writer.SetHeader(fields);
