@@ -28,6 +28,8 @@ namespace Host
             GameObject cameraObject = Child("Main Camera", rig.transform, Vector3.zero);
             cameraObject.tag = "MainCamera";
             Camera camera = cameraObject.AddComponent<Camera>();
+            cameraObject.AddComponent<EnableCameraDepthInForward>();
+            cameraObject.AddComponent<ScreenPostEffectBase>().shader = Shader.Find("Screen effect");
 
             GameObject ball = Child("Ball", progress.transform, new Vector3(0, 0.5f, 2));
             tracking.ball = ball.transform;
@@ -43,6 +45,9 @@ namespace Host
             FilterManager filters = Filters(cameraObject);
             ThemeManager theme = Themes.Add(new GameObject("Theme"), camera, themed);
             TriggerEvents triggers = new GameObject("Triggers").AddComponent<TriggerEvents>();
+            triggers.gameObject.AddComponent<EventTrigger>();
+            // A trigger at the start, gone once fired: the level begins with no filter.
+            new GameObject("StartFilter").AddComponent<FilterTrigger>().filterArgs = new string[0];
             triggers.themeManager = theme;
             UIController ui = Results();
             TileGenerator tiles = new GameObject("Level").AddComponent<TileGenerator>();
@@ -99,6 +104,7 @@ namespace Host
             GameObject portal = new GameObject("Portal");
             portal.SetActive(false);
             Portal(portal);
+            portal.AddComponent<LockView>().view = cameraObject.transform;
 
             Content(tiles, prefabs, themed, stats, events);
 
@@ -249,7 +255,11 @@ namespace Host
             tiles.materials = new[] { ground, new Material((Shader)null) { name = "Fragile" }, new Material((Shader)null) { name = "Mover" }, new Material((Shader)null) { name = "AutoMover" } };
             tiles.activeMaterial = new Material((Shader)null) { name = "FragileActive" };
             tiles.reference = Child("Pivot", prefabs, Vector3.zero);
-            tiles.ends = new[] { Model("End", prefabs, ground), Model("End", prefabs, ground) };
+            GameObject end = Model("End", prefabs, ground);
+            PlaySound endSound = end.AddComponent<PlaySound>();
+            endSound.sound = end.AddComponent<AudioSource>();
+            endSound.playDistance = 6;
+            tiles.ends = new[] { end, end };
 
             GameObject plain = Model("Tile", prefabs, ground);
             GameObject pad = Model("JumpPadTile", prefabs, ground);
@@ -377,6 +387,7 @@ namespace Host
             Turret t = turret.AddComponent<Turret>();
             t.laser = Child("Laser", turret.transform, Vector3.zero, false).transform;
             t.turretHead = Child("Head", turret.transform, Vector3.zero).transform;
+            turret.AddComponent<Turn>().anim = t.turretHead;
             t.sound = turret.AddComponent<AudioSource>();
             DynamicMove turretMove = turret.AddComponent<DynamicMove>();
             turretMove.turret = t;
@@ -436,6 +447,11 @@ namespace Host
                     Daoju daoju = instance.AddComponent<Daoju>();
                     daoju.rend = activator.rend.GetComponent<MeshRenderer>();
                     daoju.partenabled = Child("Glow", instance.transform, Vector3.zero);
+                    activator.rend.AddComponent<Rotate>().rotationSpeed = 1;
+                }
+                if (e.Code == 21)
+                {
+                    instance.AddComponent<yinxing>();
                 }
                 if (e.Code == 22)
                 {
@@ -448,6 +464,17 @@ namespace Host
                 {
                     Animation animation = instance.AddComponent<Animation>();
                     animation.controller = Animated(instance);
+                }
+                if (e.Id == 246)
+                {
+                    // The gemstone's three looks.
+                    RandomPickUpActivator looks = instance.AddComponent<RandomPickUpActivator>();
+                    looks.rend1 = Model("Look1", instance.transform, pickup).GetComponent<MeshRenderer>();
+                    looks.rend2 = Model("Look2", instance.transform, pickup).GetComponent<MeshRenderer>();
+                    looks.rend3 = Model("Look3", instance.transform, pickup).GetComponent<MeshRenderer>();
+                    looks.part1 = looks.rend1.gameObject.AddComponent<ParticleSystem>();
+                    looks.part2 = looks.rend2.gameObject.AddComponent<ParticleSystem>();
+                    looks.part3 = looks.rend3.gameObject.AddComponent<ParticleSystem>();
                 }
                 if (e.Id == 1)
                 {

@@ -20,6 +20,17 @@ namespace Host
             MenuColors colors = cubes.AddComponent<MenuColors>();
             colors.cubes = new Material((Shader)null) { name = "Cubes" };
             colors.effectCamera = camera;
+            // The background cubes fly in to their places and one swings.
+            LeanControl lean = cubes.AddComponent<LeanControl>();
+            lean.objs = new Transform[3];
+            for (int i = 0; i < lean.objs.Length; i++)
+            {
+                lean.objs[i] = new GameObject("Cube" + (i + 1)).transform;
+                lean.objs[i].SetParent(cubes.transform, false);
+                lean.objs[i].localPosition = new Vector3(i * 2 - 2, 0, 4);
+            }
+            lean.overrides = new PoseOverride[0];
+            lean.objs[1].gameObject.AddComponent<RotationalWave>();
 
             Transform prefabs = Prefabs.Holder();
             RectTransform canvas = Ui.Rect("Menu", null);
@@ -123,7 +134,11 @@ namespace Host
             MenuSettings settings = panel.gameObject.AddComponent<MenuSettings>();
             settings.senseIndicator = Ui.Label("SensibilityLabel", panel);
             settings.sensibility = Ui.Slider("Sensibility", panel, 0.5f, 5f, settings.SetSensibility);
-            settings.nameInput = Ui.Field("PlayerName", panel, settings.SetName).gameObject;
+            InputField name = Ui.Field("PlayerName", panel, settings.SetName);
+            settings.nameInput = name.gameObject;
+            ShowParticle sparkle = panel.gameObject.AddComponent<ShowParticle>();
+            sparkle.Part = Ui.Icon("NameSparkle", panel, false).gameObject;
+            name.onEndEdit.AddListener(sparkle.ShowPart);
             settings.playerName = Ui.Label("NameLabel", panel);
             settings.names = new[] { Ui.Label("NamePortrait", panel, "Name").gameObject, Ui.Label("NameLandscape", panel, "Name").gameObject };
         }
