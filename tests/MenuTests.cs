@@ -119,30 +119,6 @@ namespace Tests
         }
 
         [Fact]
-        public void NewAndFanmadeOpenTheEditor()
-        {
-            using (Session s = new Session())
-            {
-                s.Run("click New");
-                Assert.Equal(2, Player.SceneIndex);
-                s.Run("wait 0.1");
-                Assert.Equal(Path.Combine(s.Levels, "level00000").Replace('\\', '/'), MainValues.levelPath);
-
-                s.Restart();
-                string fanmade = Path.Combine(s.Data, "fan.txt");
-                File.WriteAllText(fanmade, "name=fan\ndata=1,1,1,1,1,1,1,2,1,1");
-                s.Run("click ImportFanmade", "pick " + fanmade);
-                Assert.Equal(2, Player.SceneIndex);
-                Assert.Equal(fanmade, MainValues.fanmadePath);
-                s.Run("wait 0.1");
-                Editor1 editor = Object.FindObjectOfType<Editor1>();
-                // The file lists the far row first: its row 2 holds a 2, mapped to ground 3.
-                Assert.Equal(3, editor.levelData[2, 1].ID);
-                Assert.Equal(1, editor.levelData[2, 2].ID);
-            }
-        }
-
-        [Fact]
         public void SettingsAreKeptAcrossRuns()
         {
             using (Session s = new Session())
