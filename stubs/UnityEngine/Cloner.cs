@@ -69,9 +69,6 @@ namespace UnityEngine
                 RectTransform cr = (RectTransform)ct;
                 cr.anchoredPosition = sr.anchoredPosition;
                 cr.sizeDelta = sr.sizeDelta;
-                cr.anchorMin = sr.anchorMin;
-                cr.anchorMax = sr.anchorMax;
-                cr.pivot = sr.pivot;
             }
             if (parent != null)
             {

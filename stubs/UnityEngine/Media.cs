@@ -71,7 +71,6 @@ namespace UnityEngine
         public Texture mainTexture;
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
         public Material(Shader shader) { this.shader = shader; }
 
@@ -82,7 +81,6 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -95,8 +93,6 @@ namespace UnityEngine
             return colors.TryGetValue(name, out c) ? c : Color.white;
         }
 
-        public bool HasProperty(string name) { return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name); }
-
         public void SetFloat(string name, float value) { floats[name] = value; }
 
         public float GetFloat(string name)
@@ -105,18 +101,6 @@ namespace UnityEngine
             return floats.TryGetValue(name, out f) ? f : 0f;
         }
 
-        public void SetTexture(string name, Texture value)
-        {
-            textures[name] = value;
-            if (name == "_MainTex") mainTexture = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            if (name == "_MainTex") return mainTexture;
-            return textures.TryGetValue(name, out t) ? t : null;
-        }
     }
 
     public class Renderer : Component
@@ -166,11 +150,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class MeshFilter : Component
-    {
-        public Mesh mesh;
-    }
-
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
     public class Camera : Behaviour
@@ -178,7 +157,6 @@ namespace UnityEngine
         public Color backgroundColor = Color.black;
         public DepthTextureMode depthTextureMode;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         // The enabled camera tagged MainCamera.
         public static Camera main
@@ -207,8 +185,6 @@ namespace UnityEngine
     {
         public static Color fogColor = Color.gray;
         public static bool fog;
-        public static float fogDensity = 0.01f;
-        public static Color ambientLight = Color.white;
     }
 
     public static class Graphics
@@ -228,22 +204,16 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
-        public bool playOnAwake;
         public float time;
         public bool isPlaying { get; private set; }
-        public int playCount { get; private set; }
 
         public void Play()
         {
             isPlaying = true;
-            playCount++;
         }
 
         public void Stop() { isPlaying = false; }
 
-        public void Pause() { isPlaying = false; }
     }
 
     public class ParticleSystem : Component
@@ -252,8 +222,6 @@ namespace UnityEngine
         internal MinMaxGradient startColorValue = new MinMaxGradient(Color.white);
 
         public void Emit(int count) { emitted += count; }
-        public void Play() { }
-        public void Stop() { }
 
         public MainModule main { get { return new MainModule(this); } }
 

@@ -322,30 +322,11 @@ namespace UnityEngine
             if (routine != null) routine.stopped = true;
         }
 
-        public void StopAllCoroutines()
-        {
-            Runtime.StopCoroutines(this);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Runtime.AddInvoke(this, methodName, time, repeatRate);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            Runtime.AddInvoke(this, methodName, time, -1);
-        }
-
-        public void CancelInvoke()
-        {
-            Runtime.CancelInvokes(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class StateMachineBehaviour

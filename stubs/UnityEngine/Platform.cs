@@ -13,9 +13,7 @@ namespace UnityEngine
         public static float fixedFrameTime = 1f / 60f;
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return fixedFrameTime; } }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Reset()
@@ -23,7 +21,6 @@ namespace UnityEngine
             timeScale = 1f;
             deltaTime = 0f;
             time = 0f;
-            realtimeSinceStartup = 0f;
             frameCount = 0;
         }
 
@@ -31,12 +28,11 @@ namespace UnityEngine
         {
             deltaTime = fixedFrameTime * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += fixedFrameTime;
             frameCount++;
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Return = 13, Escape = 27 }
 
     public static class Input
     {
@@ -70,9 +66,7 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !mouseWasHeld; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseHeld && mouseWasHeld; }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
 
         public static float GetAxis(string axisName)
         {
@@ -136,8 +130,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), Environment.StackTrace); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {
@@ -180,7 +172,6 @@ namespace UnityEngine
         }
 
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static float GetFloat(string key, float defaultValue = 0f)
@@ -190,20 +181,12 @@ namespace UnityEngine
             return values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            string v;
-            int i;
-            return values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             string v;
             return values.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
     }
 
     public static class SystemInfo

@@ -32,14 +32,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
@@ -254,11 +246,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
         {
             invokes.Add(new Invocation { owner = owner, method = method, next = Time.time + time, rate = rate });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner);
         }
 
         internal static void Frame()

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int index) { return children[index]; }
-
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
@@ -113,10 +111,6 @@ namespace UnityEngine
             set { localPositionValue = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localRotationValue * Vector3.Scale(point, localScaleValue) + localPositionValue;
@@ -136,16 +130,11 @@ namespace UnityEngine
             if (dir.sqrMagnitude > 0) rotation = Quaternion.LookRotation(dir);
         }
 
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
-        }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
         public Vector2 sizeDelta;
-        public Vector2 anchorMin, anchorMax, pivot;
     }
 }
