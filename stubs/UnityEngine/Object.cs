@@ -160,18 +160,24 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfValue == value) return;
-            List<Behaviour> before = new List<Behaviour>();
-            CollectBehaviours(before);
-            bool[] wasActive = new bool[before.Count];
-            for (int i = 0; i < before.Count; i++) wasActive[i] = before[i].gameObject.activeInHierarchy;
-            activeSelfValue = value;
-            for (int i = 0; i < before.Count; i++)
+            ChangeActivity(() => activeSelfValue = value);
+        }
+
+        // Makes a change to the hierarchy, then wakes or puts to sleep each behaviour below this
+        // object whose activeInHierarchy it changed.
+        internal void ChangeActivity(Action change)
+        {
+            List<Behaviour> behaviours = new List<Behaviour>();
+            CollectBehaviours(behaviours);
+            bool[] wasActive = new bool[behaviours.Count];
+            for (int i = 0; i < behaviours.Count; i++) wasActive[i] = behaviours[i].gameObject.activeInHierarchy;
+            change();
+            for (int i = 0; i < behaviours.Count; i++)
             {
-                Behaviour b = before[i];
-                bool now = b.gameObject.activeInHierarchy;
+                bool now = behaviours[i].gameObject.activeInHierarchy;
                 if (now == wasActive[i]) continue;
-                if (now) Runtime.Activated(b);
-                else Runtime.Deactivated(b);
+                if (now) Runtime.Activated(behaviours[i]);
+                else Runtime.Deactivated(behaviours[i]);
             }
         }
 

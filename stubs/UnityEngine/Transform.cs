@@ -36,30 +36,19 @@ namespace UnityEngine
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
-            List<Behaviour> behaviours = new List<Behaviour>();
-            gameObject.CollectBehaviours(behaviours);
-            bool[] wasActive = new bool[behaviours.Count];
-            for (int i = 0; i < behaviours.Count; i++) wasActive[i] = behaviours[i].gameObject.activeInHierarchy;
-
-            if (parentValue != null) parentValue.children.Remove(this);
-            else Runtime.roots.Remove(gameObject);
-            parentValue = newParent;
-            if (newParent != null) newParent.children.Add(this);
-            else Runtime.roots.Add(gameObject);
-
+            gameObject.ChangeActivity(() =>
+            {
+                Detach();
+                parentValue = newParent;
+                if (newParent != null) newParent.children.Add(this);
+                else Runtime.roots.Add(gameObject);
+            });
             if (worldPositionStays)
             {
                 position = pos;
                 rotation = rot;
                 Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
                 localScaleValue = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
-            for (int i = 0; i < behaviours.Count; i++)
-            {
-                bool now = behaviours[i].gameObject.activeInHierarchy;
-                if (now == wasActive[i]) continue;
-                if (now) Runtime.Activated(behaviours[i]);
-                else Runtime.Deactivated(behaviours[i]);
             }
         }
 
