@@ -119,6 +119,15 @@ namespace Host
         static Entry Enemy(int id, string name, string group, int code) { return Add(id, name, Block.Enemy, group, code); }
         static Entry Item(int id, string name, string group, int code) { return Add(id, name, Block.Item, group, code); }
 
+        // The ground ids: LevelDecompiler's walkable grounds.
+        public static int[] Grounds()
+        {
+            List<int> ids = new List<int>();
+            foreach (Entry e in Entries)
+                if (e.Block == Block.Ground) ids.Add(e.Id);
+            return ids.ToArray();
+        }
+
         public static Entry Find(Block block, int id)
         {
             foreach (Entry e in Entries)

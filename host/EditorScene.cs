@@ -39,10 +39,7 @@ namespace Host
             LevelDecompiler ld = new GameObject("LevelDecompiler").AddComponent<LevelDecompiler>();
             ld.editor = true;
             // The walkable grounds: the editor reads the list but only the game uses it.
-            List<int> grounds = new List<int>();
-            foreach (Catalog.Entry e in Catalog.Entries)
-                if (e.Block == Catalog.Block.Ground) grounds.Add(e.Id);
-            ld.ids = grounds.ToArray();
+            ld.ids = Catalog.Grounds();
             ld.fanmadeImporter = ld.gameObject.AddComponent<FanmadeImporter>();
             ld.fanmadeImporter.tileIdMap = new[] { Tile(70, 4, 0, false), Tile(71, 1, 18, false), Tile(72, 1, 102, true) };
 

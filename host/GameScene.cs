@@ -325,27 +325,28 @@ namespace Host
         {
             GameObject extend = Model("ExtendTile", prefabs, ground);
             ExtendTile extendTile = extend.AddComponent<ExtendTile>();
-            GameObject piece = Model("ExtendPiece", prefabs, ground);
-            ExtendTileObject pieceObject = piece.AddComponent<ExtendTileObject>();
-            pieceObject.txI = Child("In", piece.transform, Vector3.zero);
-            pieceObject.txO = Child("Out", piece.transform, Vector3.zero);
-            pieceObject.tile = piece;
-            pieceObject.enabled = false;
-            extendTile.reference = pieceObject;
+            extendTile.reference = ExtendPiece("ExtendPiece", prefabs, ground);
             extendTile.emptyReference = Child("Empty", prefabs, Vector3.zero);
             extendTile.initialTiles = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
-                GameObject baseTile = Model("Base" + i, extend.transform, ground);
+                ExtendTileObject baseTile = ExtendPiece("Base" + i, extend.transform, ground);
                 baseTile.transform.localPosition = new Vector3(i - 1, 0, 0);
-                ExtendTileObject o = baseTile.AddComponent<ExtendTileObject>();
-                o.txI = Child("In", baseTile.transform, Vector3.zero);
-                o.txO = Child("Out", baseTile.transform, Vector3.zero);
-                o.tile = baseTile;
-                o.enabled = false;
-                extendTile.initialTiles[i] = baseTile;
+                extendTile.initialTiles[i] = baseTile.gameObject;
             }
             return extend;
+        }
+
+        // A flickering piece of an extend tile, still until ExtendTile activates it.
+        static ExtendTileObject ExtendPiece(string name, Transform parent, Material ground)
+        {
+            GameObject piece = Model(name, parent, ground);
+            ExtendTileObject o = piece.AddComponent<ExtendTileObject>();
+            o.txI = Child("In", piece.transform, Vector3.zero);
+            o.txO = Child("Out", piece.transform, Vector3.zero);
+            o.tile = piece;
+            o.enabled = false;
+            return o;
         }
 
         static GameObject RandomGround(Transform prefabs, Material ground)
@@ -494,12 +495,10 @@ namespace Host
 
         static void Collisions(LevelDecompiler decompiler)
         {
-            List<int> ids = new List<int>();
             List<LevelDecompiler.CollisionSetup> blocks = new List<LevelDecompiler.CollisionSetup>();
             List<LevelDecompiler.CollisionSetup> grounded = new List<LevelDecompiler.CollisionSetup>();
             foreach (Catalog.Entry e in Catalog.Entries)
             {
-                if (e.Block == Catalog.Block.Ground) ids.Add(e.Id);
                 if (e.Code == 0) continue;
                 LevelDecompiler.CollisionSetup setup = new LevelDecompiler.CollisionSetup { ID = e.Id, ground = e.Block == Catalog.Block.Ground };
                 setup.block = new LevelDecompiler.CollisionBlock[e.Cells.Length];
@@ -515,7 +514,7 @@ namespace Host
                     decompiler.tg.objs[e.Id - 1].collisionID = blocks.Count;
                 }
             }
-            decompiler.ids = ids.ToArray();
+            decompiler.ids = Catalog.Grounds();
             decompiler.collisionBlock = blocks.ToArray();
             decompiler.groundedCollisionBlock = grounded.ToArray();
         }
