@@ -200,7 +200,10 @@ namespace Host
             }
             screen.AppendLine(Format("view: z {0:0.##}, theme shown {1}, grid {2}; gems {3} of 30, crowns {4} of 3", z, Themes.Current(look), editor.Wangge.activeSelf ? "on" : "off", gems, crowns));
             screen.AppendLine("tool: " + Tool() + (editor.cantInteract ? " (a window takes the taps)" : ""));
-            screen.AppendLine(MainValues.startPos > 0 ? Format("start: marker row {0}, level starts at {1}", MainValues.startPos + 2, MainValues.startPos) : "start: none");
+            Transform marker = null;
+            foreach (Transform child in editor.transform)
+                if (child.name == "StartMarker(Clone)") marker = child;
+            screen.AppendLine("start: " + (marker != null ? Format("marker row {0}", marker.position.z) : "none") + (MainValues.startPos > 0 ? Format(", level starts at {0}", MainValues.startPos) : ""));
             List<string> themes = new List<string>();
             foreach (ThemeCapsule t in editor.themes)
             {

@@ -211,7 +211,7 @@ namespace Host
             settings.speedSlider = Ui.Slider("SpeedSlider", window, 6, 12.5f, null);
             settings.speedSlider.value = float.Parse(header[4], CultureInfo.InvariantCulture);
             settings.speedSlider.onValueChanged.AddListener(settings.SetLevelSpeed);
-            Ui.Field("LevelPassword", window, settings.SetPassword, header[3]);
+            Ui.Field("LevelPassword", window, settings.SetPassword);
             editor.checkMark = settings.portalCheckmark = Toggle("UsePortal", window, editor.UsePortal, "Start portal");
             editor.checkMark2 = Toggle("UseWudi", window, editor.UseWudi, "Invincible");
             editor.checkMark4 = Toggle("UseShadow", window, editor.UseShadow, "Shadow");

@@ -41,6 +41,9 @@ namespace Host
             GameObject shadow = Child("Shadow", ball.transform, new Vector3(0, -0.49f, 0));
 
             GameStats stats = new GameObject("GameManager").AddComponent<GameStats>();
+            // Creation order is Start order: the loader builds the first tiles and the collision
+            // grid before GameEvents.Start hands the grid on (MainValues.gameEvents).
+            LevelDecompiler decompiler = new GameObject("LevelDecompiler").AddComponent<LevelDecompiler>();
             GameEvents events = ball.AddComponent<GameEvents>();
             FilterManager filters = Filters(cameraObject);
             ThemeManager theme = Themes.Add(new GameObject("Theme"), camera, themed);
@@ -108,7 +111,6 @@ namespace Host
 
             Content(tiles, prefabs, themed, stats, events);
 
-            LevelDecompiler decompiler = new GameObject("LevelDecompiler").AddComponent<LevelDecompiler>();
             decompiler.editor = false;
             decompiler.tg = tiles;
             decompiler.te = triggers;

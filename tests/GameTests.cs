@@ -272,6 +272,20 @@ namespace Tests
             }
         }
 
+        // An extend tile's side pieces carry the ball on the first play, as after a restart.
+        [Fact]
+        public void ExtendTileCarriesTheBallOnItsSideOnTheFirstPlay()
+        {
+            string[] rows = new string[20];
+            for (int z = 0; z < rows.Length; z++) rows[z] = z == 10 ? "0,0,29:0:e/-2.1_-1.2/0.3/1.2_2.1,0,0" : "0,1,1,1,0";
+            using (Session s = Play(rows))
+            {
+                s.Run("tap", "drag -1", "wait 4");
+                Assert.False(MainValues.loose);
+                Assert.True(MainValues.win);
+            }
+        }
+
         [Fact]
         public void JumpsClearLowObstaclesOnly()
         {
