@@ -23,6 +23,8 @@ public class DoorEditor : MonoBehaviour
 
         group = int.Parse(data[0]);
         state = data[1].Equals("t");
+        groupEditor.text = data[0];
+        activeQM.SetActive(state);
 
         panel.SetActive(true);
     }

@@ -61,6 +61,7 @@ public class LevelSettingsManager : MonoBehaviour
 	{
 		GlobalValues.MainValues.editor = true;
 		GlobalValues.MainValues.startPos = 0f;
+		GlobalValues.MainValues.preview = false;
 		SceneManager.LoadScene(1);
 	}
 

@@ -34,6 +34,7 @@ public class QxEditor : MonoBehaviour {
 
         Debug.Log(args);
         deg = int.Parse(args);
+        degEditor.text = args;
 
         panel.SetActive(true);
     }

@@ -22,6 +22,8 @@ public class TvEditor : MonoBehaviour
         // Format is group then t/f, e.g. "3_t".
         group = int.Parse(st[0]);
         state = (st[1].Equals("t"));
+        groupEditor.text = st[0];
+        activeQM.SetActive(state);
 
         panel.SetActive(true);
     }
@@ -35,7 +37,7 @@ public class TvEditor : MonoBehaviour
     public void SetGroup(string args)
     {
         Debug.Log(args);
-        // Groups start at 1; a TvButton only broadcasts ids above 0.
+        // Groups start at 1; a ButtonPlate only broadcasts ids above 0.
         group = Mathf.Max(int.Parse(args), 1);
         groupEditor.text = group.ToString();
     }

@@ -176,6 +176,29 @@ namespace Tests
             }
         }
 
+        // E6: a stored door, TV gate and tilt open their windows with the stored values.
+        [Fact]
+        public void ObjectEditorsShowTheStoredValues()
+        {
+            using (Session s = new Session())
+            {
+                Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(10, (0, "1:67:n:4_f,1:224:n:7_f,1:242:n:45,1,1")));
+                s.Restart();
+                s.Run("click Run", "click EditLevel", "wait 0.1", "click Enemy:door", Tap(0, 0), Tap(0, 0));
+                string screen = s.Show();
+                Assert.Contains("field DoorGroup: \"4\"", screen);
+                Assert.Contains("button DoorActive \"Active\"\n", screen.Replace("\r", ""));
+                s.Run("click DoorActive");
+                Assert.Contains("button DoorActive \"Active\" \"on\"", s.Show());
+                s.Run("click DoorSave", "click Enemy:tv", Tap(1, 0), Tap(1, 0));
+                screen = s.Show();
+                Assert.Contains("field TvGroup: \"7\"", screen);
+                Assert.Contains("button TvActive \"Active\"\n", screen.Replace("\r", ""));
+                s.Run("click TvSave", "click Enemy:tilt", Tap(2, 0), Tap(2, 0));
+                Assert.Contains("field TiltDegrees: \"45\"", s.Show());
+            }
+        }
+
         // E7: the speed stays within 6 to 12.5, the toggles show their state, the music goes into the file.
         [Fact]
         public void LevelSettingsClampTheSpeedAndStoreTheMusic()
@@ -210,6 +233,22 @@ namespace Tests
                 s.Run("click SavePlay");
                 Assert.Equal(1, Player.SceneIndex);
                 Assert.False(MainValues.preview);
+            }
+        }
+
+        // E8, G11: after a preview, the settings' play button plays the level with its collisions.
+        [Fact]
+        public void PlayAfterAPreviewIsNoPreview()
+        {
+            using (Session s = new Session())
+            {
+                Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(30, (10, "1,1,1:1,1,1")));
+                s.Restart();
+                s.Run("click Run", "click EditLevel", "wait 0.1", "click SavePreview", "wait 0.1", "tap", "wait 3");
+                Assert.False(MainValues.loose);
+                s.Run("click Quit", "wait 0.1", "click Settings", "click PlaySaved", "wait 0.1", "tap", "wait 3");
+                Assert.True(MainValues.loose);
+                Assert.InRange(MainValues.ball.position.z, 9.5f, 10.5f);
             }
         }
 
