@@ -157,34 +157,13 @@ namespace UnityEngine
             return value;
         }
 
-        // A listener on an object inside the clone is bound to its counterpart; a lambda's captured
-        // objects are remapped the same way.
+        // A listener on an object inside the clone is bound to its counterpart.
         static Delegate Rebind(Delegate d, Dictionary<object, object> map)
         {
-            object target = d.Target;
-            if (target == null) return d;
             object mapped;
-            if (target is Object o)
-                return map.TryGetValue(o, out mapped) ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d;
-            object closure = RemapClosure(target, map, 0);
-            return closure == target ? d : Delegate.CreateDelegate(d.GetType(), closure, d.Method);
-        }
-
-        static object RemapClosure(object closure, Dictionary<object, object> map, int depth)
-        {
-            if (depth > 4) return closure;
-            object copy = null;
-            foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                object v = f.GetValue(closure), n = v;
-                object mapped;
-                if (v is Object o && map.TryGetValue(o, out mapped)) n = mapped;
-                else if (v != null && !(v is Object) && v.GetType().Name.Contains("<>")) n = RemapClosure(v, map, depth + 1);
-                if (n == v) continue;
-                if (copy == null) copy = memberwiseClone.Invoke(closure, null);
-                f.SetValue(copy, n);
-            }
-            return copy ?? closure;
+            if (d.Target is Object o && map.TryGetValue(o, out mapped))
+                return Delegate.CreateDelegate(d.GetType(), mapped, d.Method);
+            return d;
         }
     }
 }

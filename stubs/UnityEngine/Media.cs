@@ -150,7 +150,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    public enum DepthTextureMode { None = 0, Depth = 1 }
 
     public class Camera : Behaviour
     {
@@ -193,12 +193,11 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
-    public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+    public enum AudioType { MPEG = 13 }
 
     public class AudioClip : Object
     {
         public byte[] data = new byte[0];
-        public float length;
     }
 
     public class AudioSource : Behaviour

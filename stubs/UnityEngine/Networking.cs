@@ -5,10 +5,7 @@ using System.IO;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class DownloadHandler
     {
@@ -45,7 +42,7 @@ namespace UnityEngine.Networking
             {
                 error = e.Message;
             }
-            return new UnityWebRequestAsyncOperation { webRequest = this };
+            return new UnityWebRequestAsyncOperation();
         }
 
         public void Dispose() { }
@@ -62,5 +59,5 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.Rendering
 {
-    public enum CameraEvent { BeforeImageEffects = 18, AfterImageEffects = 19 }
+    public enum CameraEvent { }
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27 }
+    public enum KeyCode { Return = 13, Escape = 27 }
 
     public static class Input
     {
@@ -75,7 +75,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { PortraitUpsideDown = 2, LandscapeLeft = 3, AutoRotation = 5 }
 
     public static class Screen
     {
@@ -127,7 +127,6 @@ namespace UnityEngine
         static string Text(object message) { return message == null ? "Null" : Convert.ToString(message, CultureInfo.CurrentCulture); }
 
         public static void Log(object message) { Write(LogType.Log, Text(message), ""); }
-        public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), Environment.StackTrace); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
@@ -206,8 +205,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public int buildIndex;
-
         // Every root object; those kept by DontDestroyOnLoad too.
         public GameObject[] GetRootGameObjects() { return Runtime.roots.ToArray(); }
     }
@@ -223,6 +220,6 @@ namespace UnityEngine.SceneManagement
             Runtime.pendingScene = sceneBuildIndex;
         }
 
-        public static Scene GetActiveScene() { return new Scene { buildIndex = activeIndex }; }
+        public static Scene GetActiveScene() { return new Scene(); }
     }
 }

@@ -76,23 +76,13 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor;
 
         public static ColorBlock defaultColorBlock
         {
             get
             {
-                return new ColorBlock
-                {
-                    normalColor = new Color(1, 1, 1, 1),
-                    highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1),
-                    pressedColor = new Color(0.784313738f, 0.784313738f, 0.784313738f, 1),
-                    selectedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1),
-                    disabledColor = new Color(0.784313738f, 0.784313738f, 0.784313738f, 0.5f),
-                    colorMultiplier = 1f,
-                    fadeDuration = 0.1f
-                };
+                return new ColorBlock { normalColor = new Color(1, 1, 1, 1) };
             }
         }
     }
@@ -142,24 +132,14 @@ namespace UnityEngine.UI
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         [SerializeField] string m_Text = "";
 
-        // Setting the text sends onValueChanged; onEndEdit is sent when the user ends an edit.
+        // Setting the text sends nothing; onEndEdit is sent when the user ends an edit.
         public string text
         {
             get { return m_Text; }
-            set
-            {
-                string v = value ?? "";
-                if (v == m_Text) return;
-                m_Text = v;
-                onValueChanged.Invoke(v);
-            }
+            set { m_Text = value ?? ""; }
         }
     }
 }
