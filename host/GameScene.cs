@@ -254,6 +254,8 @@ namespace Host
             Material ground = themed[0], obstacle = themed[2], pickup = themed[3];
             tiles.Ge = events;
             tiles.gameStats = stats;
+            // Rows keep spawning as far ahead as the first 40 that SetValues spawns reach.
+            tiles.spawnOffset = 39;
             tiles.materials = new[] { ground, new Material((Shader)null) { name = "Fragile" }, new Material((Shader)null) { name = "Mover" }, new Material((Shader)null) { name = "AutoMover" } };
             tiles.activeMaterial = new Material((Shader)null) { name = "FragileActive" };
             tiles.reference = Child("Pivot", prefabs, Vector3.zero);
