@@ -16,7 +16,8 @@ namespace Host
     public static partial class EditorScene
     {
         internal static readonly string[] BlockNames = { "Ground", "Enemy", "Item" };
-        static readonly string[] Effects = { "grayscale", "chromatic", "negative", "scan lines", "glitch", "hue shift", "twist" };
+        // The filter effects by type (FilterManager's 0 to 6).
+        internal static readonly string[] Effects = { "grayscale", "chromatic", "negative", "glitch", "scan lines", "hue shift", "twist" };
 
         static Editor1 editor;
         static Transform view;
@@ -215,7 +216,7 @@ namespace Host
             List<string> filters = new List<string>();
             foreach (FilterCapsule f in editor.filters)
             {
-                bool[] on = { f.useGrayScale, f.useChromatic, f.useNegative, f.useLines, f.useArtifacts, f.useHueShift, f.useTwist };
+                bool[] on = { f.useGrayScale, f.useChromatic, f.useNegative, f.useArtifacts, f.useLines, f.useHueShift, f.useTwist };
                 List<string> used = new List<string>();
                 for (int i = 0; i < on.Length; i++)
                     if (on[i]) used.Add(Effects[i]);

@@ -14,6 +14,13 @@ namespace Host
     /// </summary>
     public static class GameScene
     {
+        static TileGenerator level;
+        static ThemeManager look;
+        static FilterManager screenEffects;
+        static UIController result;
+        static AudioSource song;
+        static GameEvents ballEvents;
+
         public static void Build()
         {
             Transform prefabs = Prefabs.Holder();
@@ -55,6 +62,12 @@ namespace Host
             UIController ui = Results();
             TileGenerator tiles = new GameObject("Level").AddComponent<TileGenerator>();
             AudioSource music = new GameObject("Music").AddComponent<AudioSource>();
+            level = tiles;
+            look = theme;
+            screenEffects = filters;
+            result = ui;
+            song = music;
+            ballEvents = events;
 
             RectTransform hud = Ui.Rect("HUD", null);
             Text percent = Ui.Label("Percent", hud, "0%");
@@ -162,10 +175,11 @@ namespace Host
             return ball;
         }
 
-        // The camera's screen effects, one ScreenMaterial each for the filter types 0 to 6.
+        // The camera's screen effects, one ScreenMaterial each for the filter types 0 to 6, named as
+        // the editor's filter windows name them.
         static FilterManager Filters(GameObject camera)
         {
-            string[] names = { "GrayScale", "Chromatic", "Negative", "Glitch", "ScanLines", "HueShift", "Twist" };
+            string[] names = EditorScene.Effects;
             FilterManager filters = new GameObject("Filters").AddComponent<FilterManager>();
             filters.effects = new ScreenMaterial[names.Length];
             for (int i = 0; i < names.Length; i++)
@@ -353,17 +367,33 @@ namespace Host
             return o;
         }
 
+        // The five paths of the random ground, each a blank piece on every cell it covers
+        // ("lane offset,row offset"), the cells its collision (MainValues.randers) makes safe.
+        static readonly string[] PathCells =
+        {
+            "0,0 -2,0 2,0 1,1 -1,1 1,2 -1,2 1,3 -1,3 0,4 2,4 -2,4",
+            "-1,0 1,0 -1,1 1,1 0,2 -1,2 -2,2 1,2 2,2 0,3 -2,3 2,3 0,4",
+            "-2,0 2,0 -1,1 1,1 -2,2 2,2 -1,3 1,3 0,4",
+            "0,0 0,1 -1,1 1,1 0,2 -1,2 1,2 -2,2 2,2 -2,3 0,3 2,3 2,4 -2,4",
+            "-2,0 2,0 -1,1 1,1 -2,1 2,1 0,2 -1,2 1,2 0,3 0,4",
+        };
+
         static GameObject RandomGround(Transform prefabs, Material ground)
         {
-            GameObject random = Model("RandomGround", prefabs, ground);
+            GameObject random = Child("RandomGround", prefabs, Vector3.zero);
             random.AddComponent<Animation>();
             RandomDikuai dikuai = random.AddComponent<RandomDikuai>();
             GameObject[] paths = new GameObject[5];
             Animator[] controllers = new Animator[5];
             for (int i = 0; i < 5; i++)
             {
-                paths[i] = Model("Path" + (i + 1), random.transform, ground, false);
+                paths[i] = Child("Path" + (i + 1), random.transform, Vector3.zero, false);
                 controllers[i] = Animated(paths[i]);
+                foreach (string cell in PathCells[i].Split(' '))
+                {
+                    string[] at = cell.Split(',');
+                    Model("Piece", paths[i].transform, ground).transform.localPosition = new Vector3(int.Parse(at[0]), 0, int.Parse(at[1]));
+                }
             }
             dikuai.dikuai1 = paths[0];
             dikuai.dikuai2 = paths[1];
@@ -442,7 +472,8 @@ namespace Host
             foreach (Catalog.Entry e in Catalog.Entries)
             {
                 if (e.Block == Catalog.Block.Ground || e.Id > objs.Length) continue;
-                GameObject instance = Model(e.Name, prefabs, e.Block == Catalog.Block.Item ? pickup : obstacle);
+                // An item is drawn by its visual alone, which PickUpActivator hides when taken.
+                GameObject instance = e.Block == Catalog.Block.Item ? Child(e.Name, prefabs, Vector3.zero) : Model(e.Name, prefabs, obstacle);
                 Definitions(instance);
                 if (e.Block == Catalog.Block.Item || e.Id == 263)
                 {
@@ -523,12 +554,77 @@ namespace Host
             decompiler.groundedCollisionBlock = grounded.ToArray();
         }
 
+        // The material values each screen effect type shows as its strength (twist has none).
+        static readonly string[][] Strengths =
+        {
+            new[] { "_Intensity" }, new[] { "_OffsetX", "_OffsetY" }, new[] { "_Intensity" }, new[] { "_Intensity" },
+            new[] { "_Intensity" }, new[] { "_Shift" }, new string[0],
+        };
+
+        /// <summary>
+        /// The game as the player sees it: the ball and the camera, the result once its clip plays,
+        /// the theme and styles, the screen effects, the music and the road ahead.
+        /// </summary>
         public static void Show(StringBuilder screen)
         {
             Transform ball = GlobalValues.MainValues.ball;
-            if (ball == null) return;
+            if (ball == null || level == null) return;
             Vector3 p = ball.position;
-            screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "ball: ({0:0.00}, {1:0.00}, {2:0.00})", p.x, p.y, p.z));
+            MeshRenderer body = ballEvents.rend;
+            Vector3 size = body.transform.localScale;
+            float tilt = Camera.main.transform.rotation.eulerAngles.z;
+            screen.AppendLine(Format("ball: ({0:0.00}, {1:0.00}, {2:0.00}), size ({3:0.##}, {4:0.##}, {5:0.##}), {6}, shadow {7}; camera tilt {8:0.#}",
+                p.x, p.y, p.z, size.x, size.y, size.z, body.enabled && body.gameObject.activeInHierarchy ? "drawn" : "not drawn",
+                ballEvents.shadow.activeInHierarchy ? "on" : "off", tilt > 180 ? tilt - 360 : tilt));
+            if (result.anim.stateName == "UI_Win" || result.anim.stateName == "UI_Lose")
+                screen.AppendLine("result: " + (result.anim.stateName == "UI_Win" ? "win" : "lose"));
+            List<string> styles = new List<string>();
+            for (int i = 0; i < GlobalValues.MainValues.levelStyle.Length; i++) styles.Add(i + ":" + GlobalValues.MainValues.levelStyle[i]);
+            screen.AppendLine("theme: " + Themes.Current(look) + " [" + string.Join(" ", styles) + "]");
+            List<string> effects = new List<string>();
+            for (int type = 0; type < screenEffects.effects.Length; type++)
+            {
+                ScreenMaterial effect = screenEffects.effects[type];
+                if (!effect.enabled) continue;
+                List<string> values = new List<string> { effect.screenMat.name };
+                foreach (string value in Strengths[type]) values.Add(Format("{0:0.###}", effect.screenMat.GetFloat(value)));
+                effects.Add(string.Join(" ", values));
+            }
+            screen.AppendLine("screen effects: " + (effects.Count > 0 ? string.Join(", ", effects) : "none"));
+            screen.AppendLine(song.clip == null ? "music: none" : Format("music: {0}, time {1:0.00} s", song.isPlaying ? "playing" : "stopped", song.time));
+            Road(screen, Mathf.RoundToInt(p.z));
+        }
+
+        // The rows from the ball's to ten ahead, far to near, as drawn now: each lane's drawn
+        // pieces under their object's name (a piece of an untextured theme material adds it).
+        static void Road(StringBuilder screen, int from)
+        {
+            List<string>[,] cells = new List<string>[5, 11];
+            foreach (MeshRenderer r in level.GetComponentsInChildren<MeshRenderer>())
+            {
+                Vector3 at = r.transform.position;
+                int lane = Mathf.RoundToInt(at.x) + 2, row = Mathf.RoundToInt(at.z) - from;
+                if (!r.enabled || lane < 0 || lane > 4 || row < 0 || row > 10 || at.y < -1) continue;
+                Transform owner = r.transform;
+                while (!owner.name.EndsWith("(Clone)") && owner.parent != level.transform) owner = owner.parent;
+                string name = owner.name.Replace("(Clone)", "");
+                string material = r.sharedMaterial != null ? r.sharedMaterial.name : "";
+                if (material.Length > 0 && System.Array.IndexOf(Themes.MaterialNames, material) < 0) name += "(" + material + ")";
+                if (cells[lane, row] == null) cells[lane, row] = new List<string>();
+                if (!cells[lane, row].Contains(name)) cells[lane, row].Add(name);
+            }
+            screen.AppendLine("road: lanes 0 to 4, - for no ground");
+            for (int row = 10; row >= 0; row--)
+            {
+                string[] lanes = new string[5];
+                for (int lane = 0; lane < 5; lane++) lanes[lane] = cells[lane, row] == null ? "-" : string.Join("+", cells[lane, row]);
+                screen.AppendLine("row " + (from + row) + ": " + string.Join(" ", lanes));
+            }
+        }
+
+        static string Format(string format, params object[] args)
+        {
+            return string.Format(CultureInfo.InvariantCulture, format, args);
         }
     }
 }

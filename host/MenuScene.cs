@@ -1,3 +1,4 @@
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -141,6 +142,23 @@ namespace Host
             name.onEndEdit.AddListener(sparkle.ShowPart);
             settings.playerName = Ui.Label("NameLabel", panel);
             settings.names = new[] { Ui.Label("NamePortrait", panel, "Name").gameObject, Ui.Label("NameLandscape", panel, "Name").gameObject };
+        }
+
+        /// <summary>
+        /// The colours MenuColors and TitleManager set: background, fog, the cubes and the title.
+        /// </summary>
+        public static void Show(StringBuilder screen)
+        {
+            MenuColors colors = Object.FindObjectOfType<MenuColors>();
+            TitleManager title = Object.FindObjectOfType<TitleManager>();
+            if (colors == null || title == null) return;
+            screen.AppendLine("colours: background " + Hex(colors.effectCamera.backgroundColor) + ", fog " + Hex(RenderSettings.fogColor)
+                + ", cubes " + Hex(colors.cubes.GetColor("_EmisColor")) + ", title " + Hex(title.titleMaterial.GetColor("_Color")));
+        }
+
+        static string Hex(Color c)
+        {
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", Mathf.RoundToInt(c.r * 255), Mathf.RoundToInt(c.g * 255), Mathf.RoundToInt(c.b * 255), Mathf.RoundToInt(c.a * 255));
         }
 
         // The alert for errors, kept across scenes by ErrorCatcher itself.

@@ -205,6 +205,7 @@ namespace Host
                 ShowUi(root.transform, 0, screen);
             if (FileBrowser.IsOpen)
                 screen.AppendLine(string.Format("dialog \"{0}\" ({1}), filter: {2}", FileBrowser.Title, FileBrowser.IsSaveDialog ? "save" : "load", FileBrowser.FilterText));
+            if (scene == 0) MenuScene.Show(screen);
             if (scene == 1) GameScene.Show(screen);
             if (scene == 2) EditorScene.Show(screen);
             return screen.ToString().TrimEnd();
@@ -213,6 +214,9 @@ namespace Host
         static void ShowUi(Transform t, int depth, StringBuilder screen)
         {
             if (!t.gameObject.activeSelf) return;
+            // An animated panel (the game's result) is out of view while its start clip holds it.
+            Animator clip = t.GetComponent<Animator>();
+            if (clip != null && clip.stateName == "UI_Start") return;
             string indent = new string(' ', depth * 2);
             if (t is RectTransform rect)
             {
@@ -220,12 +224,18 @@ namespace Host
                 InputField field = t.GetComponent<InputField>();
                 Slider slider = t.GetComponent<Slider>();
                 Text text = t.GetComponent<Text>();
+                // Rounded to tenths; adding 0 turns a negative zero into 0.
+                Vector2 p = new Vector2((float)Math.Round(rect.anchoredPosition.x, 1) + 0f, (float)Math.Round(rect.anchoredPosition.y, 1) + 0f);
+                string at = p == Vector2.zero ? "" : string.Format(CultureInfo.InvariantCulture, " at ({0:0.#}, {1:0.#})", p.x, p.y);
                 if (button != null)
                 {
                     StringBuilder labels = new StringBuilder();
                     foreach (Text label in t.GetComponentsInChildren<Text>())
                         if (label.text.Length > 0) labels.Append(" \"").Append(OneLine(label.text)).Append('"');
-                    screen.AppendLine(indent + "button " + t.name + labels + (button.interactable ? "" : " (disabled)"));
+                    List<string> icons = new List<string>();
+                    foreach (Image icon in t.GetComponentsInChildren<Image>())
+                        if (icon.transform != t && icon.transform.childCount == 0) icons.Add(icon.name);
+                    screen.AppendLine(indent + "button " + t.name + labels + (button.interactable ? "" : " (disabled)") + at + (icons.Count > 0 ? " [" + string.Join(" ", icons) + "]" : ""));
                     return;
                 }
                 if (field != null)
@@ -240,7 +250,7 @@ namespace Host
                 }
                 if (text != null)
                 {
-                    screen.AppendLine(indent + "text " + t.name + ": \"" + OneLine(text.text) + "\"");
+                    screen.AppendLine(indent + "text " + t.name + ": \"" + OneLine(text.text) + "\"" + at);
                     return;
                 }
                 if (t.GetComponent<Image>() != null)
@@ -250,7 +260,6 @@ namespace Host
                         screen.AppendLine(indent + "image " + t.name);
                         return;
                     }
-                    string at = rect.anchoredPosition == Vector2.zero ? "" : string.Format(CultureInfo.InvariantCulture, " at ({0:0.#}, {1:0.#})", rect.anchoredPosition.x, rect.anchoredPosition.y);
                     screen.AppendLine(indent + "panel " + t.name + at);
                     depth++;
                 }

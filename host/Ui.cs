@@ -73,7 +73,7 @@ namespace Host
         public static Gradient Fade(Color from, Color to)
         {
             Gradient g = new Gradient();
-            g.SetKeys(new[] { new GradientColorKey(from, 0), new GradientColorKey(to, 1) }, new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) });
+            g.SetKeys(new[] { new GradientColorKey(from, 0), new GradientColorKey(to, 1) }, new[] { new GradientAlphaKey(from.a, 0), new GradientAlphaKey(to.a, 1) });
             return g;
         }
     }

@@ -127,7 +127,7 @@ namespace Tests
                 "click Glitch", "click GlitchDone", "click HueShift", "click HueDone", "click Negative", "click NegativeDone",
                 "click ScanLines", "click LinesDone", "click Twist", "click CloseFilter"))
             {
-                Assert.Contains("filters: row 4 [grayscale, negative, scan lines, glitch, hue shift, twist]", s.Show());
+                Assert.Contains("filters: row 4 [grayscale, negative, glitch, scan lines, hue shift, twist]", s.Show());
                 s.Run(Tap(0, 4), "click GrayScale", "click GraySwitch");
                 string screen = s.Show();
                 Assert.Contains("field GrayEndPos: \"250\"", screen);

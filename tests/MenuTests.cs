@@ -54,7 +54,7 @@ namespace Tests
                 Assert.Equal(1, Player.SceneIndex);
                 Assert.Equal(beta, MainValues.levelPath);
                 s.Run("wait 0.1");
-                Assert.Contains("text LevelName: \"Beta\"", s.Show());
+                Assert.Equal("Beta", GameObject.Find("LevelName").GetComponent<UnityEngine.UI.Text>().text);
 
                 s.Restart();
                 s.Run("click Beta", "click EditLevel");
