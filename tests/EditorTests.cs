@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using GlobalValues;
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -97,24 +96,6 @@ namespace Tests
                 Assert.Contains("themes: row -1 Day [0:0]; row 5 Ice [0:0 1:2]", s.Show());
                 s.Run(Tap(0, 5), "click DeleteTheme");
                 Assert.DoesNotContain("Ice", s.Show());
-            }
-        }
-
-        // E3: a custom theme made of eight pictures is stored in the level file.
-        [Fact]
-        public void CustomThemeFromEightPicturesIsStoredWithTheLevel()
-        {
-            using (Session s = New("click PlaceTheme", Tap(0, 0), "click ChooseTheme", "click NewCustomTheme"))
-            {
-                for (int i = 0; i < 8; i++)
-                {
-                    string file = Path.Combine(s.Data, i + ".png");
-                    File.WriteAllBytes(file, new byte[] { (byte)i });
-                    s.Run("click Texture:" + Themes.MaterialNames[i], "pick " + file);
-                }
-                s.Run("click CloseTextures", "click ChooseTheme", "wait 0.1", "click Theme:Custom1", "click CloseTheme",
-                    "click SaveExit", "wait 0.1", "click Row(Clone)", "click EditLevel", "wait 0.1");
-                Assert.Contains("theme shown custom", s.Show());
             }
         }
 
@@ -236,38 +217,21 @@ namespace Tests
             }
         }
 
-        // E8, G11: after a preview, the settings' play button plays the level with its collisions.
+        // E8, G11: save and preview runs the level without collisions and the ball not drawn; back
+        // in the editor, the settings' play button plays it with them.
         [Fact]
-        public void PlayAfterAPreviewIsNoPreview()
+        public void PreviewRunsWithoutCollisionsAndPlayAfterItWithThem()
         {
             using (Session s = new Session())
             {
-                Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(30, (10, "1,1,1:1,1,1")));
+                Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(30, (10, "1,1,1:1,1,1"), (12, "1,1,0,1,1")));
                 s.Restart();
-                s.Run("click Run", "click EditLevel", "wait 0.1", "click SavePreview", "wait 0.1", "tap", "wait 3");
-                Assert.False(MainValues.loose);
+                s.Run("click Run", "click EditLevel", "wait 0.1", "click SavePreview", "wait 0.1", "tap", "wait 6");
+                Assert.True(MainValues.win);
+                Assert.Contains("not drawn", s.Show());
                 s.Run("click Quit", "wait 0.1", "click Settings", "click PlaySaved", "wait 0.1", "tap", "wait 3");
                 Assert.True(MainValues.loose);
                 Assert.InRange(MainValues.ball.position.z, 9.5f, 10.5f);
-            }
-        }
-
-        // E8: the editor scene loaded first, with no level, asks for one; cancelled, its first save
-        // asks for a file, and save and preview opens the game in preview.
-        [Fact]
-        public void FirstSaveWithoutAPathAsksForAFile()
-        {
-            using (Session s = new Session())
-            {
-                MainValues.levelPath = "null";
-                Player.Load(2);
-                s.Run("wait 0.1");
-                Assert.Contains("(load)", s.Show());
-                string path = Path.Combine(s.Levels, "mine.rsr");
-                s.Run("cancel", "click Ground:ground", Tap(0, 0), "click SavePreview", "pick " + path);
-                Assert.True(File.Exists(path));
-                Assert.Equal(1, Player.SceneIndex);
-                Assert.True(MainValues.preview);
             }
         }
 

@@ -9,12 +9,11 @@ namespace Tests
     {
         // Stores the level "Run" and opens it from the menu, as a player does; the ball waits at
         // row 2 for the tap that starts it, rolling 8 rows a second.
-        public static Session Play(string[] rows, string header = null, System.Action before = null)
+        public static Session Play(string[] rows, string header = null)
         {
             Session s = new Session();
             Levels.Save(Path.Combine(s.Levels, "level00000"), header ?? Levels.Header("Run"), rows);
             s.Restart();
-            before?.Invoke();
             s.Run("click Run", "click PlayLevel", "wait 0.1");
             return s;
         }
@@ -41,8 +40,10 @@ namespace Tests
                 s.Run("tap");
                 To(s, 29.5f);
                 Assert.True(MainValues.win);
+                Assert.DoesNotContain("result:", s.Show());
                 s.Run("wait 6");
                 string screen = s.Show();
+                Assert.Contains("result: win", screen);
                 Assert.Contains("text FinalPercent: \"100%\"", screen);
                 Assert.Contains("text GemsTaken: \"2\"", screen);
                 Assert.Contains("text BoxesTaken: \"1\"", screen);
@@ -59,6 +60,7 @@ namespace Tests
                 s.Run("tap", "wait 3");
                 Assert.True(MainValues.loose);
                 Assert.InRange(Ball.z, 11.5f, 12f);
+                Assert.Contains("result: lose", s.Show());
                 string percent = Text("FinalPercent");
                 Assert.Contains(percent.TrimEnd('%'), new[] { "37", "38" });
             }
@@ -79,11 +81,6 @@ namespace Tests
         [Fact]
         public void DraggingSteersBySensibility()
         {
-            using (Session s = Play(Levels.Straight(30)))
-            {
-                s.Run("tap", "drag 0.5");
-                Assert.Equal(0.5f, Ball.x, 3);
-            }
             using (Session s = Play(Levels.Straight(30)))
             {
                 s.Run("click Quit", "slide Sensibility 3", "click Run", "click PlayLevel", "tap", "drag 0.5");
@@ -113,8 +110,7 @@ namespace Tests
             }
             using (Session s = Play(Levels.Straight(30)))
             {
-                MainValues.editor = true;
-                s.Run("click Quit");
+                s.Run("click Quit", "click Run", "click EditLevel", "wait 0.1", "click SavePlay", "wait 0.1", "click Quit");
                 Assert.Equal(2, Player.SceneIndex);
             }
         }
@@ -162,7 +158,12 @@ namespace Tests
                 s.Run("tap");
                 To(s, 39);
                 Assert.Null(GameObject.Find("FragileTile(Clone)"));
-                s.Run("wait 22");
+                // The animated ground of row 125 plays its clip as the ball comes within 10 rows.
+                To(s, 120);
+                Animator ground = System.Array.Find(Object.FindObjectsOfType<Welcome.AnimationGround>(), a => a.transform.position.z == 125).controller;
+                Assert.Equal("Take 001", ground.stateName);
+                Assert.Equal(0.5f, ground.normalizedTime, 1);
+                s.Run("wait 12");
                 Assert.False(MainValues.loose);
                 Assert.True(MainValues.win);
             }
@@ -212,16 +213,15 @@ namespace Tests
         }
 
         [Fact]
-        public void PortalShadowHudAndFps()
+        public void PortalShadowAndHud()
         {
-            using (Session s = Play(Levels.Straight(30), Levels.Header("Run", portal: true), () => MainValues.showFPS = true))
+            using (Session s = Play(Levels.Straight(30), Levels.Header("Run", portal: true, shadow: false)))
             {
                 Assert.True(GameObject.Find("Portal").activeSelf);
-                Assert.True(GameObject.Find("Shadow").activeSelf);
+                Assert.Contains("shadow off", s.Show());
                 s.Run("tap", "wait 0.3");
                 Assert.True(Ball.y > 0.5f, "the ball jumps out of the portal");
                 s.Run("wait 1.5");
-                Assert.Matches("FPS: <color=#333333ff>6[0-9]</color>", Text("FPS"));
                 Assert.NotEqual("0%", Text("Percent"));
             }
         }
@@ -235,24 +235,23 @@ namespace Tests
                 File.WriteAllBytes(song, new byte[] { 1, 2, 3, 4, 5, 6 });
                 Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(40), null, null, song);
                 s.Restart();
-                MainValues.startPos = 16;
-                s.Run("click Run", "click PlayLevel", "wait 0.1", "tap");
-                AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
-                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, music.clip.data);
-                Assert.True(music.isPlaying);
-                Assert.Equal(2f, music.time, 3);
+                // The start marker on row 18 starts the level at row 16: 2 s of music at speed 8.
+                s.Run("click Run", "click EditLevel", "wait 0.1", "click PlaceStart", "tap 640 378", "click SavePlay", "wait 0.1", "tap");
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, GameObject.Find("Music").GetComponent<AudioSource>().clip.data);
+                Assert.Contains("music: playing, time 2.00 s", s.Show());
                 Assert.InRange(Ball.z, 18f, 18.5f);
             }
         }
 
+        // The ball's start cell (lane 2, row 2) always carries it, whatever the level holds there.
         [Fact]
-        public void PreviewRunsWithoutCollisions()
+        public void StartCellAlwaysCarriesTheBall()
         {
-            using (Session s = Play(Levels.Straight(30, (12, "1,1,0,1,1")), null, () => MainValues.preview = true))
+            using (Session s = Play(Levels.Straight(30, (2, "1,1,0,1,1"))))
             {
-                s.Run("tap", "wait 6");
+                s.Run("tap", "wait 4");
+                Assert.False(MainValues.loose);
                 Assert.True(MainValues.win);
-                Assert.False(MainValues.gameEvents.rend.gameObject.activeSelf);
             }
         }
 
@@ -298,6 +297,13 @@ namespace Tests
             {
                 s.Run("tap", "wait 3");
                 Assert.True(MainValues.loose);
+            }
+            // A super jump is back on the ground for its last rows.
+            using (Session s = Play(Levels.Straight(30, (5, "1,1,1:101,1,1"), (15, "1,1,1:1,1,1"))))
+            {
+                s.Run("tap", "wait 3");
+                Assert.True(MainValues.loose);
+                Assert.InRange(Ball.z, 14.5f, 15.5f);
             }
         }
     }

@@ -12,9 +12,9 @@ namespace Tests
     /// </summary>
     public static class Levels
     {
-        public static string Header(string name, string password = "null", int gems = 0, int crowns = 0, string speed = "8.000", bool portal = false, bool invincible = false)
+        public static string Header(string name, string password = "null", int gems = 0, int crowns = 0, string speed = "8.000", bool portal = false, bool invincible = false, bool shadow = true)
         {
-            return string.Join(";", "RSR380-1b", name, "false", password, speed, "0", gems, crowns, portal ? "true" : "false", invincible ? "true" : "false", "false", "");
+            return string.Join(";", shadow ? "true" : "false", name, "false", password, speed, "0", gems, crowns, portal ? "true" : "false", invincible ? "true" : "false", "false", "");
         }
 
         // music: a file picked in LevelDecompiler.LoadMusic's dialog.

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using GlobalValues;
 using UnityEngine;
 using Xunit;
@@ -34,9 +35,9 @@ namespace Tests
                 File.WriteAllText(Path.Combine(s.Levels, "notes.txt"), "not a level file at all");
                 File.WriteAllBytes(Path.Combine(s.Levels, "tiny"), new byte[] { 1, 2, 3 });
                 s.Restart();
-                string screen = s.Show();
-                Assert.Contains("button Row(Clone) \"Alpha\" \"false\" \": 2\"", screen);
-                Assert.Contains("\"Beta\"", screen);
+                string screen = s.Show().Replace("\r", "");
+                Assert.Matches("button Row\\(Clone\\) \"Alpha\" \"false\" \": 2\"[^\\n]* \\[GemIcon Crown1\\]\n", screen);
+                Assert.Matches("button Row\\(Clone\\) \"Beta\" \"false\"[^\\[\\n]*\n", screen);
                 Assert.Contains("\"Gamma\"", screen);
                 string[] files = Directory.GetFiles(s.Levels).Select(Path.GetFileName).OrderBy(f => f).ToArray();
                 Assert.Equal(3, files.Length);
@@ -136,17 +137,42 @@ namespace Tests
             }
         }
 
+        // Where show puts a text or button: " at (x, y)", or the origin.
+        static Vector2 At(string screen, string name)
+        {
+            Match m = Regex.Match(screen, "(text|button) " + name + "\\b[^\\n]*? at \\((-?[0-9.]+), (-?[0-9.]+)\\)");
+            return m.Success ? new Vector2(float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture)) : Vector2.zero;
+        }
+
+        static float Jitter(string screen)
+        {
+            float most = 0;
+            for (int i = 1; i <= 5; i++) most = Mathf.Max(most, Mathf.Max(Mathf.Abs(At(screen, "Letter" + i).x), Mathf.Abs(At(screen, "Letter" + i).y)));
+            return most;
+        }
+
+        // M10: random colours (fog and background alike), the title fading in and its letters
+        // jittering after a second, the buttons dropping in after a second, the slides.
         [Fact]
         public void MenuAnimatesAndColours()
         {
             using (Session s = new Session())
             {
-                Assert.Equal(RenderSettings.fogColor, Camera.main.backgroundColor);
-                RectTransform play = (RectTransform)GameObject.Find("Play").transform;
-                Vector2 letter = ((RectTransform)GameObject.Find("Letter1").transform).anchoredPosition;
-                s.Run("wait 1.5");
-                Assert.True(play.anchoredPosition.x > 300);
-                Assert.NotEqual(letter, ((RectTransform)GameObject.Find("Letter1").transform).anchoredPosition);
+                Match colours = Regex.Match(s.Show(), "colours: background (#\\w+), fog (#\\w+), cubes #\\w+, title (#\\w+)");
+                Assert.Equal(colours.Groups[1].Value, colours.Groups[2].Value);
+                Assert.Equal("#FFFFFF00", colours.Groups[3].Value);
+                s.Run("wait 0.5");
+                string screen = s.Show();
+                Assert.InRange(At(screen, "Play").x, -10, 10);
+                Assert.InRange(Jitter(screen), 0, 1);
+                s.Run("wait 0.6");
+                Assert.InRange(At(s.Show(), "Play").x, 20, 400);
+                s.Run("wait 0.4");
+                screen = s.Show();
+                Assert.InRange(At(screen, "Play").x, 400, 440);
+                Assert.InRange(Jitter(screen), 2, 10);
+                s.Run("wait 1");
+                Assert.Contains("title #FFFFFFFF", s.Show());
 
                 s.Run("click Options", "wait 1.2");
                 Assert.Contains("panel Front at (0, 720)", s.Show());
@@ -157,6 +183,9 @@ namespace Tests
 
                 s.Run("click OpenUnlock", "type UnlockPassword guess", "click Unlock");
                 Assert.Equal(0, Player.SceneIndex);
+
+                s.Restart();
+                Assert.DoesNotContain(colours.Value, s.Show());
             }
         }
 
@@ -165,10 +194,13 @@ namespace Tests
         {
             using (Session s = new Session())
             {
-                Debug.LogError("Something broke");
-                Assert.Contains("text AlertText: \"Something broke", s.Show());
+                // A level file with the identifier and a payload that is no gzip data.
+                string broken = Path.Combine(s.Data, "broken.rsr");
+                File.WriteAllBytes(broken, MainValues.levelIdentifier.Concat(new byte[] { 0, 4, 0, 0, 0, 1, 2, 3, 4 }).ToArray());
+                s.Run("click Import", "pick " + broken);
+                Assert.Contains("text AlertText: \"InvalidDataException", s.Show());
                 s.Run("click SaveLog");
-                Assert.Contains("Something broke", File.ReadAllText(Path.Combine(s.Data, "LastLog.txt")));
+                Assert.Contains("InvalidDataException", File.ReadAllText(Path.Combine(s.Data, "LastLog.txt")));
                 s.Run("click Hide");
                 Assert.DoesNotContain("panel Alert", s.Show());
             }

@@ -26,6 +26,7 @@ namespace Tests
             {
                 Assert.Equal(0, MainValues.gameEvents.i[3, 15]);
                 s.Run("tap", "wait 1.4");
+                Assert.Contains("row 15: - - Tile(Mover) - -", s.Show());
                 Assert.Equal(1, MainValues.gameEvents.i[3, 15]);
                 Assert.Equal(0, MainValues.gameEvents.i[4, 15]);
                 Assert.Equal(0, MainValues.gameEvents.j[0, 5, 10]);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using GlobalValues;
 using Host;
@@ -9,11 +8,10 @@ namespace Tests
 {
     public class ThemeFilterTests
     {
-        static Session Play(ThemeCapsule[] themes, FilterCapsule[] filters = null, List<Theme> custom = null)
+        static Session Play(ThemeCapsule[] themes, FilterCapsule[] filters = null)
         {
             Session s = new Session();
-            if (custom != null) EditorThemeSettings.Cs = custom;
-            Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(60, (25, "1,1,1:1,1,1")), themes, filters);
+            Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run"), Levels.Straight(60, (36, "1,1,1:1,1,1")), themes, filters);
             s.Restart();
             s.Run("click Run", "click PlayLevel", "wait 0.1");
             return s;
@@ -45,28 +43,37 @@ namespace Tests
             };
             using (Session s = Play(themes))
             {
-                Assert.Equal("Day", Themes.Current(Manager));
+                Assert.Contains("theme: Day [0:0 1:0 2:0 3:0]", s.Show());
                 Assert.Equal(Manager.themes[0].fogColor, RenderSettings.fogColor);
                 s.Run("tap");
                 To(s, 16);
-                Assert.Equal("Night", Themes.Current(Manager));
-                Assert.Equal(2, MainValues.levelStyle[1]);
+                Assert.Contains("theme: Night [0:0 1:2 2:0 3:0]", s.Show());
                 Assert.NotNull(GameObject.Find("Round"));
                 Assert.Null(GameObject.Find("Plain"));
 
                 s.Run("key Escape");
-                Assert.Equal("Day", Themes.Current(Manager));
+                Assert.Contains("theme: Day", s.Show());
             }
         }
 
+        // E3, G8: a custom theme made in the editor of eight pictures is stored in the level file,
+        // and the game, started anew, shows their textures.
         [Fact]
-        public void CustomThemeTexturesComeFromTheLevelFile()
+        public void CustomThemeFromEightPicturesIsStoredAndPlayed()
         {
-            Theme custom = new Theme { Texture = new List<byte[]>() };
-            for (int i = 0; i < 8; i++) custom.Texture.Add(Png(10 + i));
-            using (Session s = Play(new[] { new ThemeCapsule { Tile = -1, ThemeID = -1 } }, null, new List<Theme> { custom }))
+            using (Session s = new Session())
             {
-                Assert.Equal("custom", Themes.Current(Manager));
+                s.Run("click New", "wait 0.1", "click PlaceTheme", "tap 640 360", "click ChooseTheme", "click NewCustomTheme");
+                for (int i = 0; i < 8; i++)
+                {
+                    string file = Path.Combine(s.Data, i + ".png");
+                    File.WriteAllBytes(file, Png(10 + i));
+                    s.Run("click Texture:" + Themes.MaterialNames[i], "pick " + file);
+                }
+                s.Run("click CloseTextures", "click ChooseTheme", "wait 0.1", "click Theme:Custom1", "click CloseTheme", "click SaveExit", "wait 0.1");
+                s.Restart();
+                s.Run("click Row(Clone)", "click PlayLevel", "wait 0.1");
+                Assert.Contains("theme: custom", s.Show());
                 Assert.Equal(10, Manager.themedMaterials[0].mainTexture.width);
                 Assert.Equal(17, Manager.themedMaterials[7].mainTexture.height);
             }
@@ -82,7 +89,9 @@ namespace Tests
             filter.SetGlitch(30, 1, 3);
             filter.SetScanLines(30, 0.5f, 0.1f);
             filter.SetHueShifting(30, 0, 0.5f);
-            using (Session s = Play(new[] { new ThemeCapsule { Tile = -1 } }, new[] { filter }))
+            FilterCapsule next = new FilterCapsule { Tile = 32 };
+            next.SetScanLines(32, 0.4f, 0.4f);
+            using (Session s = Play(new[] { new ThemeCapsule { Tile = -1 } }, new[] { filter, next }))
             {
                 ScreenMaterial[] effects = Object.FindObjectOfType<FilterManager>().effects;
                 Assert.All(effects, e => Assert.False(e.enabled));
@@ -101,7 +110,12 @@ namespace Tests
                 Assert.Equal(0.25f, effects[5].screenMat.GetFloat("_Shift"), 1);
                 To(s, 24);
                 Assert.Equal(1f, effects[2].screenMat.GetFloat("_Intensity"), 3);
-                s.Run("wait 2", "key Escape");
+                Assert.Matches("screen effects: grayscale [0-9.]+, chromatic [0-9.]+ [0-9.]+, negative 1, glitch [0-9.]+, scan lines [0-9.]+, hue shift [0-9.]+, twist", s.Show());
+                // The next filter holds the whole state from its row on.
+                To(s, 33);
+                Assert.Contains("screen effects: scan lines 0.4\n", s.Show().Replace("\r", "") + "\n");
+                s.Run("key Escape");
+                Assert.Contains("screen effects: none", s.Show());
                 Assert.All(effects, e => Assert.False(e.enabled));
             }
         }
