@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
@@ -86,14 +87,8 @@ namespace Host
             filters.effectWindow = host;
 
             GrayScaleEditor gray = host.AddComponent<GrayScaleEditor>();
-            gray.filterEditor = filters;
-            EffectUi g = new EffectUi("Gray", window, gray.Switch, gray.Remove, gray.SetEndPos);
+            EffectUi g = new EffectUi("Gray", window, gray, filters);
             filters.grayScaleIndicator = gray.grayScaleIndicator = g.Open(window, "GrayScale", gray.Edit);
-            gray.editorWindow = g.window;
-            gray.optionA = g.start;
-            gray.optionB = g.end;
-            gray.optionIndicator = g.page;
-            gray.endPos = g.endPos;
             gray.grayScaleColorSliderS = g.Value("GrayColorStart", false, 360, gray.SetColorGS, gray.SetColorGS, out gray.grayScaleColorFieldS);
             gray.grayScaleSaturationSliderS = g.Value("GraySaturationStart", false, 100, gray.SetSaturationGS, gray.SetSaturationGS, out gray.grayScaleSaturationFieldS);
             gray.grayScaleIntensitySliderS = g.Value("GrayIntensityStart", false, 100, gray.SetIntensityGS, gray.SetIntensityGS, out gray.grayScaleIntensityFieldS);
@@ -104,50 +99,26 @@ namespace Host
             filters.chromaticIndicator = Ui.Icon("Chromatic", window);
 
             NegativeEditor negative = host.AddComponent<NegativeEditor>();
-            negative.filterEditor = filters;
-            EffectUi n = new EffectUi("Negative", window, negative.Switch, negative.Remove, negative.SetEndPos);
+            EffectUi n = new EffectUi("Negative", window, negative, filters);
             filters.negativeIndicator = negative.negativeIndicator = n.Open(window, "Negative", negative.Edit);
-            negative.editorWindow = n.window;
-            negative.optionA = n.start;
-            negative.optionB = n.end;
-            negative.optionIndicator = n.page;
-            negative.endPos = n.endPos;
             negative.intensitySliderS = n.Value("NegativeStart", false, 100, negative.SetIntensityGS, negative.SetIntensityGS, out negative.intensityFieldS);
             negative.intensitySliderE = n.Value("NegativeEnd", true, 100, negative.SetIntensityGE, negative.SetIntensityGE, out negative.intensityFieldE);
 
             ScanLinesEditor lines = host.AddComponent<ScanLinesEditor>();
-            lines.filterEditor = filters;
-            EffectUi l = new EffectUi("Lines", window, lines.Switch, lines.Remove, lines.SetEndPos);
+            EffectUi l = new EffectUi("Lines", window, lines, filters);
             filters.linesIndicator = lines.scanLinesIndicator = l.Open(window, "ScanLines", lines.Edit);
-            lines.editorWindow = l.window;
-            lines.optionA = l.start;
-            lines.optionB = l.end;
-            lines.optionIndicator = l.page;
-            lines.endPos = l.endPos;
             lines.intensitySliderS = l.Value("LinesStart", false, 100, lines.SetIntensityGS, lines.SetIntensityGS, out lines.intensityFieldS);
             lines.intensitySliderE = l.Value("LinesEnd", true, 100, lines.SetIntensityGE, lines.SetIntensityGE, out lines.intensityFieldE);
 
             GlitchEditor glitch = host.AddComponent<GlitchEditor>();
-            glitch.filterEditor = filters;
-            EffectUi a = new EffectUi("Glitch", window, glitch.Switch, glitch.Remove, glitch.SetEndPos);
+            EffectUi a = new EffectUi("Glitch", window, glitch, filters);
             filters.glitchIndicator = glitch.glitchIndicator = a.Open(window, "Glitch", glitch.Edit);
-            glitch.editorWindow = a.window;
-            glitch.optionA = a.start;
-            glitch.optionB = a.end;
-            glitch.optionIndicator = a.page;
-            glitch.endPos = a.endPos;
             glitch.intensitySliderS = a.Value("GlitchStart", false, 100, glitch.SetIntensityGS, glitch.SetIntensityGS, out glitch.intensityFieldS);
             glitch.intensitySliderE = a.Value("GlitchEnd", true, 100, glitch.SetIntensityGE, glitch.SetIntensityGE, out glitch.intensityFieldE);
 
             HueShiftEditor hue = host.AddComponent<HueShiftEditor>();
-            hue.filterEditor = filters;
-            EffectUi h = new EffectUi("Hue", window, hue.Switch, hue.Remove, hue.SetEndPos);
+            EffectUi h = new EffectUi("Hue", window, hue, filters);
             filters.hueShiftIndicator = hue.hueShiftIndicator = h.Open(window, "HueShift", hue.Edit);
-            hue.editorWindow = h.window;
-            hue.optionA = h.start;
-            hue.optionB = h.end;
-            hue.optionIndicator = h.page;
-            hue.endPos = h.endPos;
             hue.shiftSliderS = h.Value("HueStart", false, 360, hue.SetShiftGS, hue.SetShiftGS, out hue.shiftFieldS);
             hue.shiftSliderE = h.Value("HueEnd", true, 360, hue.SetShiftGE, hue.SetShiftGE, out hue.shiftFieldE);
 
@@ -170,17 +141,22 @@ namespace Host
             public readonly Text page;
             public readonly InputField endPos;
 
-            public EffectUi(string prefix, Transform parent, UnityAction switchPages, UnityAction remove, UnityAction<string> setEnd)
+            // The effect editors hold these parts and methods under the same names but share no
+            // base class: they are joined by name.
+            public EffectUi(string prefix, Transform parent, MonoBehaviour effect, EditorFilterSettings filters)
             {
                 RectTransform panel = Ui.Panel(prefix + "Editor", parent, false);
                 window = panel.gameObject;
                 page = Ui.Label(prefix + "Page", panel, "Start");
                 start = Ui.Panel(prefix + "StartValues", panel).gameObject;
                 end = Ui.Panel(prefix + "EndValues", panel, false).gameObject;
-                Ui.Button(prefix + "Switch", panel, switchPages);
-                endPos = Ui.Field(prefix + "EndPos", panel, setEnd);
-                Ui.Button(prefix + "Remove", panel, remove);
+                Ui.Button(prefix + "Switch", panel, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), effect, "Switch"));
+                endPos = Ui.Field(prefix + "EndPos", panel, (UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), effect, "SetEndPos"));
+                Ui.Button(prefix + "Remove", panel, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), effect, "Remove"));
                 Ui.Button(prefix + "Done", panel, () => window.SetActive(false));
+                object[] parts = { "filterEditor", filters, "editorWindow", window, "optionA", start, "optionB", end, "optionIndicator", page, "endPos", endPos };
+                for (int i = 0; i < parts.Length; i += 2)
+                    effect.GetType().GetField((string)parts[i]).SetValue(effect, parts[i + 1]);
             }
 
             // The filter window's button for this effect: it opens this window; its image is the

@@ -248,13 +248,6 @@ namespace Host
             return variants;
         }
 
-        static Animator Animated(GameObject go)
-        {
-            Animator animator = go.AddComponent<Animator>();
-            animator.speed = 0;
-            return animator;
-        }
-
         static ObjDefinitions Definitions(GameObject go)
         {
             ObjDefinitions definitions = go.AddComponent<ObjDefinitions>();
@@ -292,7 +285,7 @@ namespace Host
             fragileTile.render = fragile.GetComponent<MeshRenderer>();
             fragileTile.Gs = stats;
             GameObject stone = Model("StoneTile", prefabs, themed[1]);
-            stone.AddComponent<AnimationGround>().controller = Animated(stone);
+            stone.AddComponent<AnimationGround>().controller = stone.AddComponent<Animator>();
             tiles.tiles = new[]
             {
                 new TileSet { ID = 1, tile = Variants(plain) },
@@ -311,7 +304,7 @@ namespace Host
             groundObjs[2] = roadDown;
             GameObject animated = Model("AnimatedGround", prefabs, ground);
             AnimationGround animation = animated.AddComponent<AnimationGround>();
-            animation.controller = Animated(animated);
+            animation.controller = animated.AddComponent<Animator>();
             animation.animationName = "Take 001";
             animation.anim = Child("Top", animated.transform, Vector3.zero).transform;
             int index = 3;
@@ -388,7 +381,7 @@ namespace Host
             for (int i = 0; i < 5; i++)
             {
                 paths[i] = Child("Path" + (i + 1), random.transform, Vector3.zero, false);
-                controllers[i] = Animated(paths[i]);
+                controllers[i] = paths[i].AddComponent<Animator>();
                 foreach (string cell in PathCells[i].Split(' '))
                 {
                     string[] at = cell.Split(',');
@@ -499,7 +492,7 @@ namespace Host
                 if (e.Id == 246 || e.Id == 247)
                 {
                     Animation animation = instance.AddComponent<Animation>();
-                    animation.controller = Animated(instance);
+                    animation.controller = instance.AddComponent<Animator>();
                 }
                 if (e.Id == 246)
                 {
