@@ -7,10 +7,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class DownloadHandler
-    {
-        public byte[] data { get; internal set; }
-    }
+    public class DownloadHandler { }
 
     public class DownloadHandlerAudioClip : DownloadHandler
     {
@@ -25,7 +22,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public string url;
-        public string error { get; internal set; }
         public DownloadHandler downloadHandler;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -34,13 +30,12 @@ namespace UnityEngine.Networking
             try
             {
                 byte[] bytes = File.ReadAllBytes(path);
-                downloadHandler.data = bytes;
                 if (downloadHandler is DownloadHandlerAudioClip audio)
                     audio.clip = new AudioClip { name = Path.GetFileName(path), data = bytes };
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                error = e.Message;
+                // A request that fails leaves no clip.
             }
             return new UnityWebRequestAsyncOperation();
         }
