@@ -250,7 +250,7 @@ namespace Host
             return c.ID + ":" + c.enemyID + (settings ? ":" + c.enemyArgs : "");
         }
 
-        static string Format(string format, params object[] args)
+        internal static string Format(string format, params object[] args)
         {
             return string.Format(CultureInfo.InvariantCulture, format, args);
         }

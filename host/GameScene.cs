@@ -566,7 +566,7 @@ namespace Host
             MeshRenderer body = ballEvents.rend;
             Vector3 size = body.transform.localScale;
             float tilt = Camera.main.transform.rotation.eulerAngles.z;
-            screen.AppendLine(Format("ball: ({0:0.00}, {1:0.00}, {2:0.00}), size ({3:0.##}, {4:0.##}, {5:0.##}), {6}, shadow {7}; camera tilt {8:0.#}",
+            screen.AppendLine(EditorScene.Format("ball: ({0:0.00}, {1:0.00}, {2:0.00}), size ({3:0.##}, {4:0.##}, {5:0.##}), {6}, shadow {7}; camera tilt {8:0.#}",
                 p.x, p.y, p.z, size.x, size.y, size.z, body.enabled && body.gameObject.activeInHierarchy ? "drawn" : "not drawn",
                 ballEvents.shadow.activeInHierarchy ? "on" : "off", tilt > 180 ? tilt - 360 : tilt));
             if (result.anim.stateName == "UI_Win" || result.anim.stateName == "UI_Lose")
@@ -580,16 +580,16 @@ namespace Host
                 ScreenMaterial effect = screenEffects.effects[type];
                 if (!effect.enabled) continue;
                 List<string> values = new List<string> { effect.screenMat.name };
-                foreach (string value in Strengths[type]) values.Add(Format("{0:0.###}", effect.screenMat.GetFloat(value)));
+                foreach (string value in Strengths[type]) values.Add(EditorScene.Format("{0:0.###}", effect.screenMat.GetFloat(value)));
                 effects.Add(string.Join(" ", values));
             }
             screen.AppendLine("screen effects: " + (effects.Count > 0 ? string.Join(", ", effects) : "none"));
-            screen.AppendLine(song.clip == null ? "music: none" : Format("music: {0}, time {1:0.00} s", song.isPlaying ? "playing" : "stopped", song.time));
+            screen.AppendLine(song.clip == null ? "music: none" : EditorScene.Format("music: {0}, time {1:0.00} s", song.isPlaying ? "playing" : "stopped", song.time));
             Road(screen, Mathf.RoundToInt(p.z));
         }
 
         // The rows from the ball's to ten ahead, far to near, as drawn now: each lane's drawn
-        // pieces under their object's name (a piece of an untextured theme material adds it).
+        // pieces under their object's name (a piece of a material other than the theme's adds it).
         static void Road(StringBuilder screen, int from)
         {
             List<string>[,] cells = new List<string>[5, 11];
@@ -613,11 +613,6 @@ namespace Host
                 for (int lane = 0; lane < 5; lane++) lanes[lane] = cells[lane, row] == null ? "-" : string.Join("+", cells[lane, row]);
                 screen.AppendLine("row " + (from + row) + ": " + string.Join(" ", lanes));
             }
-        }
-
-        static string Format(string format, params object[] args)
-        {
-            return string.Format(CultureInfo.InvariantCulture, format, args);
         }
     }
 }
