@@ -56,8 +56,6 @@ namespace Host
             ThemeManager theme = Themes.Add(new GameObject("Theme"), camera, themed);
             TriggerEvents triggers = new GameObject("Triggers").AddComponent<TriggerEvents>();
             triggers.gameObject.AddComponent<EventTrigger>();
-            // A trigger at the start, gone once fired: the level begins with no filter.
-            new GameObject("StartFilter").AddComponent<FilterTrigger>().filterArgs = new string[0];
             triggers.themeManager = theme;
             UIController ui = Results();
             TileGenerator tiles = new GameObject("Level").AddComponent<TileGenerator>();

@@ -80,8 +80,10 @@ namespace Tests
         }
 
         [Fact]
-        public void FiltersMoveFromStartToEndAndRestartSwitchesThemOff()
+        public void FiltersMoveFromStartToEndAndRestartReplaysThem()
         {
+            FilterCapsule first = new FilterCapsule { Tile = 1 };
+            first.SetNegative(30, 0.5f, 0.5f);
             FilterCapsule filter = new FilterCapsule { Tile = 10, useTwist = true };
             filter.SetGrayScale(30, new Color(1, 0, 0, 0.2f), new Color(0, 0, 1, 1f));
             filter.SetChromaticAberration(30, new Vector2(0.01f, 0), new Vector2(0.03f, 0.02f));
@@ -91,11 +93,13 @@ namespace Tests
             filter.SetHueShifting(30, 0, 0.5f);
             FilterCapsule next = new FilterCapsule { Tile = 32 };
             next.SetScanLines(32, 0.4f, 0.4f);
-            using (Session s = Play(new[] { new ThemeCapsule { Tile = -1 } }, new[] { filter, next }))
+            using (Session s = Play(new[] { new ThemeCapsule { Tile = -1 } }, new[] { first, filter, next }))
             {
                 ScreenMaterial[] effects = Object.FindObjectOfType<FilterManager>().effects;
-                Assert.All(effects, e => Assert.False(e.enabled));
-                s.Run("tap");
+                // A filter behind the ball's start holds from the first frames.
+                Assert.Contains("screen effects: negative 0.5\n", s.Show().Replace("\r", "") + "\n");
+                s.Run("tap", "wait 0.1");
+                Assert.Contains("screen effects: negative 0.5\n", s.Show().Replace("\r", "") + "\n");
                 To(s, 10.5f);
                 Assert.All(effects, e => Assert.True(e.enabled));
                 Assert.Equal(0.2f, effects[0].screenMat.GetFloat("_Intensity"), 1);
@@ -115,8 +119,7 @@ namespace Tests
                 To(s, 33);
                 Assert.Contains("screen effects: scan lines 0.4\n", s.Show().Replace("\r", "") + "\n");
                 s.Run("key Escape");
-                Assert.Contains("screen effects: none", s.Show());
-                Assert.All(effects, e => Assert.False(e.enabled));
+                Assert.Contains("screen effects: negative 0.5\n", s.Show().Replace("\r", "") + "\n");
             }
         }
     }
