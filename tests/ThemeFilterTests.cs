@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GlobalValues;
 using Host;
 using UnityEngine;
@@ -20,6 +21,12 @@ namespace Tests
         static void To(Session s, float row)
         {
             s.Run("wait " + ((row - MainValues.ball.position.z) / 8f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        // The screen effects line of show, whole.
+        static string Effects(Session s)
+        {
+            return s.Show().Replace("\r", "").Split('\n').First(line => line.StartsWith("screen effects: "));
         }
 
         static ThemeManager Manager { get { return Object.FindObjectOfType<ThemeManager>(); } }
@@ -97,9 +104,9 @@ namespace Tests
             {
                 ScreenMaterial[] effects = Object.FindObjectOfType<FilterManager>().effects;
                 // A filter behind the ball's start holds from the first frames.
-                Assert.Contains("screen effects: negative 0.5\n", s.Show().Replace("\r", "") + "\n");
+                Assert.Equal("screen effects: negative 0.5", Effects(s));
                 s.Run("tap", "wait 0.1");
-                Assert.Contains("screen effects: negative 0.5\n", s.Show().Replace("\r", "") + "\n");
+                Assert.Equal("screen effects: negative 0.5", Effects(s));
                 To(s, 10.5f);
                 Assert.All(effects, e => Assert.True(e.enabled));
                 Assert.Equal(0.2f, effects[0].screenMat.GetFloat("_Intensity"), 1);
@@ -117,9 +124,9 @@ namespace Tests
                 Assert.Matches("screen effects: grayscale [0-9.]+, chromatic [0-9.]+ [0-9.]+, negative 1, glitch [0-9.]+, scan lines [0-9.]+, hue shift [0-9.]+, twist", s.Show());
                 // The next filter holds the whole state from its row on.
                 To(s, 33);
-                Assert.Contains("screen effects: scan lines 0.4\n", s.Show().Replace("\r", "") + "\n");
+                Assert.Equal("screen effects: scan lines 0.4", Effects(s));
                 s.Run("key Escape");
-                Assert.Contains("screen effects: negative 0.5\n", s.Show().Replace("\r", "") + "\n");
+                Assert.Equal("screen effects: negative 0.5", Effects(s));
             }
         }
     }
