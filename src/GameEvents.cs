@@ -291,7 +291,7 @@ public class GameEvents : MonoBehaviour
 
 
             #region Jump Extendido Move Step Under
-            if (i[checkX - GlobalValues.MainValues.randers[checkX - 1, checkY], checkY] == 251 && GlobalValues.MainValues.randers[checkX - 1, checkY] != 0 || i[checkX, checkY] == 251 && GlobalValues.MainValues.randers[checkX, checkY] == 1 && GlobalValues.MainValues.randers[checkX - 1, checkY] == 1 && GlobalValues.MainValues.randers[checkX - 2, checkY] == 1 && GlobalValues.MainValues.randers[checkX + 1, checkY] == 1 && GlobalValues.MainValues.randers[checkX + 2, checkY] == 1)
+            if (i[checkX, checkY] == 251 && GlobalValues.MainValues.randers[checkX - 1, checkY] != 0 || i[checkX, checkY] == 251 && GlobalValues.MainValues.randers[0, checkY] == 1 && GlobalValues.MainValues.randers[1, checkY] == 1 && GlobalValues.MainValues.randers[2, checkY] == 1 && GlobalValues.MainValues.randers[3, checkY] == 1 && GlobalValues.MainValues.randers[4, checkY] == 1)
             {
                 i[checkX, checkY] = 1;
             }
@@ -357,7 +357,7 @@ public class GameEvents : MonoBehaviour
         {
             return;
         }
-        else if ((j[(int)jumpingHeight, checkX, checkY] == 5 && !GlobalValues.MainValues.invencible) || (j[(int)jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 1, checkY] != 0 && !GlobalValues.MainValues.invencible) || (j[(int)jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 1, checkY] == 5 && GlobalValues.MainValues.randers[checkX + 1, checkY] == 5 && !GlobalValues.MainValues.invencible))
+        else if ((j[(int)jumpingHeight, checkX, checkY] == 5 && !GlobalValues.MainValues.invencible) || (j[(int)jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 3, checkY] != 0 && !GlobalValues.MainValues.invencible) || (j[(int)jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 3, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 4, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 2, checkY] == 5 && !GlobalValues.MainValues.invencible))
         {
             sounds[2].Play();
             GlobalValues.InvokeEvents.CameraShake.SetShake(4f, 0.75f, 1f);
@@ -489,7 +489,7 @@ public class GameEvents : MonoBehaviour
         #region Qingxie
         else if (j[(int)jumpingHeight, checkX, checkY] == 26)
         {
-            qdeg = float.Parse(tg.levelMemory[checkX - 3, checkY].enemyArgs);
+            qdeg = float.Parse(tg.levelMemory[checkX - 3, checkY].enemyArgs, System.Globalization.CultureInfo.InvariantCulture);
             isQingxieL = 1;
             qingxieLStart = transform.position.z;
         }
@@ -659,7 +659,7 @@ public class GameEvents : MonoBehaviour
                 float flyPos = Mathf.InverseLerp(jumpStart, Mathf.Round(jumpStart) + ball.jumpDistanceFly, transform.position.z);
                 
                 transpos.y = StartPos.y + ball.flyMotion.Evaluate(flyPos) * ball.jumpHeight;
-                mainCamera.transform.rotation = Quaternion.Euler(mainCamera.transform.rotation.x + -10 * ball.flyMotion.Evaluate(flyPos),0,mainCamera.transform.rotation.z);
+                mainCamera.transform.rotation = Quaternion.Euler(mainCamera.transform.rotation.x + -10 * ball.flyMotion.Evaluate(flyPos),0,mainCamera.transform.rotation.eulerAngles.z);
 
                 mainCamera.transform.position = new Vector3(mainCamera.transform.position.x, -0.5f*ball.flyMotion2.Evaluate(flyPos), mainCamera.transform.position.z);
                 if (flyPos == 1)
@@ -735,7 +735,7 @@ public class GameEvents : MonoBehaviour
                 float flyPos = Mathf.InverseLerp(jumpStart, Mathf.Round(jumpStart) + ball.jumpDistanceFly, transform.position.z);
                 
                 transpos.y = StartPos.y + ball.flyMotion.Evaluate(flyPos) * ball.jumpHeight;
-                mainCamera.transform.rotation = Quaternion.Euler(mainCamera.transform.rotation.x + -10 * ball.flyMotion.Evaluate(flyPos), 0, mainCamera.transform.rotation.z);
+                mainCamera.transform.rotation = Quaternion.Euler(mainCamera.transform.rotation.x + -10 * ball.flyMotion.Evaluate(flyPos), 0, mainCamera.transform.rotation.eulerAngles.z);
 
                 mainCamera.transform.position = new Vector3(mainCamera.transform.position.x,-0.5f*ball.flyMotion2.Evaluate(flyPos), mainCamera.transform.position.z);
                 if (flyPos == 1)

@@ -247,7 +247,7 @@ public class LevelDecompiler : MonoBehaviour
 					}
 					for (int l = 0; l < collisionSetup.block.Length; l++)
 					{
-						if (j + collisionSetup.block[l].x < 5 && j + collisionSetup.block[l].x >= 0 && i + collisionSetup.block[l].z > 0)
+						if (j + collisionSetup.block[l].x < 5 && j + collisionSetup.block[l].x >= 0 && i + collisionSetup.block[l].z > 0 && i + collisionSetup.block[l].z < array3.GetLength(1))
 						{
 							if (collisionSetup.ground)
 							{

@@ -181,6 +181,53 @@ namespace Tests
                 To(s, 22);
                 Assert.False(MainValues.loose);
             }
+            // A random block on that row stops the ball on the lane the ground jumped to.
+            using (Session s = Play(Levels.Straight(40, (20, "1,1:247,41,1:247,1"))))
+            {
+                int lane = 2;
+                for (int x = 0; x < 5; x++)
+                    if (MainValues.randers[x, 20] != 0) lane = x;
+                s.Run("tap", "drag " + (lane - 2));
+                To(s, 21);
+                Assert.Equal(lane != 2, MainValues.loose);
+                if (lane == 2) Assert.True(Ball.y > 0.6f, "the ball jumps");
+            }
+        }
+
+        // The random path carries the ball on its tiles in every lane and nowhere else.
+        [Fact]
+        public void RandomPathCarriesOnlyOnItsTiles()
+        {
+            string[] rows = Levels.Straight(40, (20, "0,0,56,0,0"), (21, "0,0,0,0,0"), (22, "0,0,0,0,0"), (23, "0,0,0,0,0"), (24, "0,0,0,0,0"));
+            using (Session s = Play(rows))
+            {
+                s.Run("tap");
+                int lane = 2;
+                for (int z = 20; z < 25; z++)
+                {
+                    int next = 0;
+                    while (MainValues.randers[next, z] != 1) next++;
+                    To(s, z - 0.45f);
+                    s.Run("drag " + (next - lane));
+                    lane = next;
+                }
+                To(s, 27);
+                Assert.False(MainValues.loose);
+            }
+            using (Session s = Play(rows))
+            {
+                s.Run("tap", "drag 2");
+                To(s, 27);
+                Assert.True(MainValues.loose);
+                Assert.InRange(Ball.z, 19.5f, 24.5f);
+            }
+            // A path on the last rows reaches past the level's end, and the level still loads.
+            using (Session s = Play(Levels.Straight(30, (10, "1,1,0,1,1"), (27, "1,1,56,1,1"))))
+            {
+                s.Run("tap", "wait 3");
+                Assert.True(MainValues.loose);
+                Assert.InRange(Ball.z, 9.5f, 10f);
+            }
         }
 
         [Fact]
