@@ -76,7 +76,7 @@ public class TileGenerator : MonoBehaviour
                 levelVisuals[a, b] = new Storage();
             }
         }
-        Instantiate(ends[(UnityEngine.Random.Range(0, (ends.Length - 1)))], new Vector3(0, 0, GlobalValues.MainValues.levelLength), Quaternion.identity, transform);
+        Instantiate(ends[(UnityEngine.Random.Range(0, ends.Length))], new Vector3(0, 0, GlobalValues.MainValues.levelLength), Quaternion.identity, transform);
         
         creationStep = 29 + 10 + starterPos;
 
@@ -114,7 +114,7 @@ public class TileGenerator : MonoBehaviour
         
         
         
-        Instantiate(ends[(UnityEngine.Random.Range(0, (ends.Length - 1)))], new Vector3(0, 0, levelLength), Quaternion.identity, transform);
+        Instantiate(ends[(UnityEngine.Random.Range(0, ends.Length))], new Vector3(0, 0, levelLength), Quaternion.identity, transform);
         RunTiles();
     }
 
@@ -1227,7 +1227,7 @@ public class TileGenerator : MonoBehaviour
                         else
                         {
                             smp = Instantiate(tiles[0].tile[0], pos, Quaternion.Euler(new Vector3(90, 0, 0)),
-                                transform);
+                                parentGLR);
                         }
 
                         GenerateEnemy(i, z, smp);
@@ -1289,7 +1289,7 @@ public class TileGenerator : MonoBehaviour
                         else
                         {
                             sdp = Instantiate(tiles[0].tile[0], pos, Quaternion.Euler(new Vector3(90, 0, 0)),
-                                transform);
+                                parentGRL);
                         }
 
                         GenerateEnemy(i, z, sdp);
@@ -1318,7 +1318,7 @@ public class TileGenerator : MonoBehaviour
                         if (noAssigned[i])
                         {
                             bool connecting = true;
-                            float bind = 2;
+                            float bind = Mathf.Lerp(i, s.Length - 1, 0.5f);
                             for (byte u = i; u < s.Length && connecting; u++)
                             {
                                 if (s[u])
@@ -1328,7 +1328,7 @@ public class TileGenerator : MonoBehaviour
                                 else
                                 {
                                     connecting = false;
-                                    bind = Mathf.Lerp(i, u, 0.5f);
+                                    bind = Mathf.Lerp(i, u - 1, 0.5f);
                                 }
                             }
 
@@ -1378,7 +1378,7 @@ public class TileGenerator : MonoBehaviour
                         else
                         {
                             slp = Instantiate(tiles[0].tile[0], pos, Quaternion.Euler(new Vector3(90, 0, 0)),
-                                transform);
+                                parentLeftCenter);
                         }
 
                         GenerateEnemy(i, z, slp);

@@ -230,6 +230,19 @@ namespace Tests
             }
         }
 
+        // A leaning run of tiles turns about its own middle.
+        [Fact]
+        public void LeaningRunsTurnAboutTheirMiddle()
+        {
+            using (Session s = Play(Levels.Straight(30, (10, "1,1,1,7,7"), (15, "7,7,1,1,1"))))
+            {
+                Leaning[] runs = Object.FindObjectsOfType<Leaning>();
+                Assert.Equal(2, runs.Length);
+                foreach (Leaning run in runs)
+                    Assert.Equal(run.transform.position.z == 10 ? 1.5f : -1.5f, run.transform.position.x, 3);
+            }
+        }
+
         [Fact]
         public void ButtonsSwitchTheirGroup()
         {
