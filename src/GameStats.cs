@@ -47,7 +47,7 @@ public class GameStats : MonoBehaviour
 		GlobalValues.MainValues.camera = transforms.camera;
 		GlobalValues.MainValues.ball = transforms.ball;
 		GlobalValues.MainValues.deletePos = floats.deletePos;
-		GlobalValues.MainValues.widthSize = Screen.width/Screen.height;
+		GlobalValues.MainValues.widthSize = (float)Screen.width/Screen.height;
 		GlobalValues.MainValues.curves = curves;
 
 		Time.timeScale = GlobalValues.MainValues.gameSpeed;

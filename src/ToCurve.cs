@@ -10,7 +10,7 @@ public class ToCurve : MonoBehaviour
         // Asymmetric mirror:
         float pinch(float v)
         {
-            if (v < 0.5f) return -v * v; else return v * v;
+            if (v < 0) return -v * v; else return v * v;
         }
 
         c = pinch(c);
