@@ -22,9 +22,9 @@ public class DoorGate : MonoBehaviour
 
     public void Trigger(int groupID, bool state)
     {
-        active = state;
         if (groupID == group)
         {
+            active = state;
             SetState(state);
         }
     }

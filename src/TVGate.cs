@@ -23,10 +23,9 @@ public class TvGate : MonoBehaviour
 
     public void Trigger(int groupID, bool state)
     {
-        // active is stored for every group, but the model only changes for a matching group.
-        active = state;
         if(groupID == group)
         {
+            active = state;
             SetState(state);
         }
     }

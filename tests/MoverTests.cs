@@ -54,6 +54,22 @@ namespace Tests
             }
         }
 
+        // A door and a TV gate of group 1 ride the auto mover into the ball's lane; the button of
+        // group 2 on row 5 leaves them closed.
+        [Fact]
+        public void AButtonOfAnotherGroupLeavesWhatRidesOnAMoverClosed()
+        {
+            string[] rows = Gap((z, left) => z >= 14 && z <= 17 ? left + (z == 15 ? ",15:67:n:1_t,0" : z == 16 ? ",15:224:n:1_t,0" : z == 17 ? ",15:108,0" : ",15,0") : left + ",0,0");
+            rows[5] = "0,1,1:65:n:af_2,0,0";
+            using (Session s = GameTests.Play(rows))
+            {
+                s.Run("tap", "wait 3");
+                Assert.True(MainValues.loose);
+                Assert.InRange(Ball.z, 14.5f, 15.5f);
+                Assert.True(Object.FindObjectsOfType<TvGate>()[0].TvModel.activeSelf);
+            }
+        }
+
         [Fact]
         public void FragileGroupDropsBehindTheBallAndComesBackOnRestart()
         {
