@@ -255,7 +255,7 @@ public class LaserBlock : MonoBehaviour
                 else
                 {
                     if(altLeft != left.altRight || !left.activeRight)
-                        left.SetStateLeft(false);
+                        left.SetStateRight(false);
                 }
             }
         }

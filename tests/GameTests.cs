@@ -270,6 +270,13 @@ namespace Tests
                 s.Run("tap", "wait 6");
                 Assert.InRange(Ball.z, 34.5f, 35.5f);
             }
+            // Of blocks on lanes 0, 2 and 4, the right pair differs in look; the left pair's laser
+            // stays on.
+            using (Session s = Play(Levels.Straight(60, (20, "1:66:n:1_ta/1_ta/1_ta,1,1:66:n:1_ta/1_ta/1_ta,1,1:66:n:1_tb/1_ta/1_ta"))))
+            {
+                s.Run("tap", "drag -1", "wait 4");
+                Assert.InRange(Ball.z, 19.5f, 20.5f);
+            }
         }
 
         [Fact]
