@@ -84,7 +84,7 @@ public class Turret : MonoBehaviour
         this.z += z;
         if (falling)
         {
-            tileGenerator.levelVisuals[this.x + 1, z].Enemy = null;
+            tileGenerator.levelVisuals[this.x + 1, this.z].Enemy = null;
         }
 
         if (front != null)

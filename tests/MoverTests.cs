@@ -103,5 +103,19 @@ namespace Tests
                 Assert.Equal(26f, moving.transform.position.z, 3);
             }
         }
+
+        // The ball jumps the beam of an active pair on row 25 and lands on the fragile group that
+        // holds the right turret; when that turret drops, the left one beams alone.
+        [Fact]
+        public void TurretBeamsAloneWhenItsPartnerDrops()
+        {
+            using (Session s = GameTests.Play(Levels.Straight(50, (23, "1,1,2,1,1"), (25, "1:64:n:it_1_5,1,1,1,9:64:n:nt_1_5"), (26, "1,1,1,1,9"), (27, "1,1,1,1,9"), (28, "1,1,9,9,9"))))
+            {
+                Turret left = System.Array.Find(Object.FindObjectsOfType<Turret>(), t => t.transform.position.x < 0);
+                s.Run("tap", "wait 3.5");
+                Assert.False(MainValues.loose);
+                Assert.True(left.laser.gameObject.activeSelf);
+            }
+        }
     }
 }
