@@ -247,6 +247,8 @@ public class Turret : MonoBehaviour
         yield return null;
 
         effector = new bool[11];
+        obstructed = false;
+        front = null;
 
         // Scans from the neighbouring column in the facing direction: +1 when inverse, -1
         // otherwise.

@@ -102,6 +102,19 @@ namespace Tests
                 Assert.Equal(moving, moving.front.front);
                 Assert.Equal(26f, moving.transform.position.z, 3);
             }
+            // With no partner on row 26 it keeps none.
+            using (Session s = GameTests.Play(Levels.Straight(60, (25, "1:64:n:if_1_1,1,1,1,15:64:n:nf_1_1"), (26, "1,1,1,1,15:109"))))
+            {
+                s.Run("tap", "wait 2.5");
+                Assert.Null(System.Array.Find(Object.FindObjectsOfType<Turret>(), t => t.GetComponentInParent<ManagerDynamicGroups>() != null).front);
+            }
+            // Carried clear of the block beside it, an active turret's beam stops the ball on row 26.
+            using (Session s = GameTests.Play(Levels.Straight(60, (25, "1,1,1,1:1,15:64:n:nt_1_5"), (26, "1,1,1,1,15:109"))))
+            {
+                s.Run("tap", "wait 4");
+                Assert.True(MainValues.loose);
+                Assert.InRange(Ball.z, 25.5f, 26.5f);
+            }
         }
 
         // The ball jumps the beam of an active pair on row 25 and lands on the fragile group that
