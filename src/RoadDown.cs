@@ -17,9 +17,10 @@ public class RoadDown : MonoBehaviour {
     }
 
     void Update () {
-        if (anim.gameObject == null)
+        if (anim == null)
         {
             Destroy(gameObject);
+            return;
         }
         // Maps levelProgress z from pos-startPos to pos-endPos onto 0..1. A curve value of 0 puts
         // the tile startHeightPos below rest; 1 puts it at rest.

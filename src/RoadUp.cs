@@ -17,9 +17,10 @@ public class RoadUp : MonoBehaviour {
 	}
 
 	void Update () {
-        if (anim.gameObject == null)
+        if (anim == null)
         {
             Destroy(gameObject);
+            return;
         }
         // Same mapping as the falling tile, using curve 5. A curve value of 0 sits startHeightPos
         // below rest; 1 sits at rest.
