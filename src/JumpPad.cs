@@ -10,6 +10,7 @@ public class JumpPad : MonoBehaviour
 
     public void Trigger ()
     {
+        progress = 0;
         enabled = true;
     }
 

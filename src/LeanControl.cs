@@ -37,6 +37,10 @@ public class LeanControl : MonoBehaviour
         {
             startState[i] = objs[i].localPosition;
             startRotationState[i] = objs[i].localEulerAngles;
+            // Angles above 180 are taken as negative, so the turn to rest takes the short way.
+            if(startRotationState[i].x > 180) startRotationState[i].x -= 360;
+            if(startRotationState[i].y > 180) startRotationState[i].y -= 360;
+            if(startRotationState[i].z > 180) startRotationState[i].z -= 360;
         }
 
         RandomizePose();

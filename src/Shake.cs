@@ -52,6 +52,8 @@ public class Shake : MonoBehaviour {
     {
         if (i == 1)
         {
+            if (clearOffset != null)
+                StopCoroutine(clearOffset);
             clearOffset = StartCoroutine(ClearCameraOffset());
         }
         else if (i == 2)
