@@ -72,9 +72,11 @@ public class MenuLevelManager : MonoBehaviour
 
     void GetAllLevels () {
         string[] toRename = Directory.GetFiles (Application.persistentDataPath + "/levels");
-        Array.Sort (toRename, StringComparer.Ordinal);
+        // Files already named levelNNNNN come first, in number order, then the others in name
+        // order, so no file is renamed to a name that a file not yet renamed still holds.
+        Array.Sort (toRename.Select (f => (System.Text.RegularExpressions.Regex.IsMatch (Path.GetFileName (f), "^level[0-9]{5}$") ? "0" : "1") + f).ToArray (), toRename, StringComparer.Ordinal);
         for (int i = 0; i < toRename.Length; i++) {
-            // Renames every file in name order, zero-padded to five digits: i = 42 gives
+            // Renames every file in that order, zero-padded to five digits: i = 42 gives
             // "level00042". From index 100000 the pad count is negative and the string constructor
             // throws.
             toRename [i] = FileBrowserHelpers.RenameFile (toRename[i], "level" + new string ('0', 5 - Convert.ToString (i).Length) + Convert.ToString (i));
@@ -106,6 +108,9 @@ public class MenuLevelManager : MonoBehaviour
                         // is read only when there are 11 or more.
                         String txtRead = GZip.Decrypt (GZip.Decompress (reader.ReadBytes (reader.ReadInt32 ()))); //all the data in the file
                         String[] values = txtRead.Split (';');
+                        if (values.Length < 8) {
+                            return;
+                        }
 
                         if (values[1].Length > 0) {
                             data.levelName = values[1];
@@ -130,11 +135,11 @@ public class MenuLevelManager : MonoBehaviour
                             }
                         }
 
-                        // byte.Parse throws on non-numeric text or values above 255. The file is
-                        // then neither listed nor deleted, and the exception leaves GetAllLevels,
-                        // so later files are skipped.
-                        data.gemCount = byte.Parse (values[6]);
-                        data.crownCount = byte.Parse (values [7]);
+                        // A file with fewer than 8 fields, or counts that are not numbers from 0 to
+                        // 255, is neither listed nor deleted; the later files are still listed.
+                        if (!byte.TryParse (values[6], out data.gemCount) || !byte.TryParse (values [7], out data.crownCount)) {
+                            return;
+                        }
 
                         MenuLevelDisplay capsule = Instantiate (Template, levelList.transform).GetComponent<MenuLevelDisplay> ();
                         capsule.SetData (data, this);

@@ -34,14 +34,21 @@ namespace Tests
             {
                 File.WriteAllText(Path.Combine(s.Levels, "notes.txt"), "not a level file at all");
                 File.WriteAllBytes(Path.Combine(s.Levels, "tiny"), new byte[] { 1, 2, 3 });
+                // A level whose name sorts before the stored ones, and one whose gem count is no
+                // number (the semicolons in its name shift the fields): it is kept, not listed.
+                Levels.Save(Path.Combine(s.Levels, "Delta.rsr"), Levels.Header("Delta"), Levels.Straight(10));
+                Levels.Save(Path.Combine(s.Levels, "odd"), Levels.Header("Odd;name;here"), Levels.Straight(10));
                 s.Restart();
                 string screen = s.Show().Replace("\r", "");
                 Assert.Matches("button Row\\(Clone\\) \"Alpha\" \"false\" \": 2\"[^\\n]* \\[GemIcon Crown1\\]\n", screen);
                 Assert.Matches("button Row\\(Clone\\) \"Beta\" \"false\"[^\\[\\n]*\n", screen);
                 Assert.Contains("\"Gamma\"", screen);
+                Assert.Contains("\"Delta\"", screen);
                 string[] files = Directory.GetFiles(s.Levels).Select(Path.GetFileName).OrderBy(f => f).ToArray();
-                Assert.Equal(3, files.Length);
-                Assert.All(files, f => Assert.Matches("^level0000[0-4]$", f));
+                Assert.Equal(5, files.Length);
+                Assert.All(files, f => Assert.Matches("^level0000[0-6]$", f));
+                s.Run("click SaveLog");
+                Assert.DoesNotContain("Exception", File.ReadAllText(Path.Combine(s.Data, "LastLog.txt")));
             }
         }
 
