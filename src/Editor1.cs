@@ -810,7 +810,6 @@ public class Editor1 : MonoBehaviour
         if (id == 798) { SetTile(1, "", y, x, 1, true); SetTile(201, "", y, x, 2, true); }
         if (id == 799) { SetTile(1, "", y, x, 1, true); SetTile(190, "", y, x, 2, true); }
         if (id == 800) { SetTile(1, "", y, x, 1, true); SetTile(191, "", y, x, 2, true); }
-        if (id == 800) { SetTile(1, "", y, x, 1, true); SetTile(191, "", y, x, 2, true); }
         if (id == 801) { SetTile(1, "", y, x, 1, true); SetTile(195, "", y, x, 2, true); }
         if (id == 802) { SetTile(1, "", y, x, 1, true); SetTile(198, "", y, x, 2, true); }
         if (id == 803) { SetTile(1, "", y, x, 1, true); SetTile(192, "", y, x, 2, true); }

@@ -52,11 +52,16 @@ namespace Tests
             using (Session s = new Session())
             {
                 string file = Path.Combine(s.Data, "fan.txt");
-                File.WriteAllText(file, "name=x\ndata=1,1,86,1,1,\n70,71,72,0,0");
+                File.WriteAllText(file, "name=x\ndata=1,1,86,1,1,\n70,71,72,800,0");
                 s.Run("click ImportFanmade", "pick " + file, "wait 0.1");
                 string screen = s.Show();
                 Assert.Contains("row 2 (y 362): 1 1 1:100 1 1", screen);
-                Assert.Contains("row 1 (y 361): 4 1:18 1:102 0 0", screen);
+                Assert.Contains("row 1 (y 361): 4 1:18 1:102 1:191 0", screen);
+                // Id 800 places one ground and one obstacle model on its cell.
+                int models = 0;
+                foreach (Transform model in Object.FindObjectOfType<Editor1>().transform)
+                    if (model.position == new Vector3(3, 0, 1)) models++;
+                Assert.Equal(2, models);
             }
         }
 
