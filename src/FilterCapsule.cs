@@ -111,15 +111,15 @@ public class FilterCapsule
     }
     public string GetGrayScale()
     {
-        // The converted values use "." as the decimal separator, so a comma-decimal culture cannot
-        // add extra commas to the line.
+        // All values, the end position too, use "." as the decimal separator, so a comma-decimal
+        // culture cannot add extra commas to the line.
         System.Globalization.CultureInfo customCulture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
         customCulture.NumberFormat.NumberDecimalSeparator = ".";
         // Colours are rebuilt at full brightness, so (0.5, 0, 0) is written back as 1, 0, 0.
         Color startValue = Color.HSVToRGB(sGrayScaleColor / 360.0f, sGrayScaleSaturation / 100.0f, 1.0f);
         Color endValue = Color.HSVToRGB(eGrayScaleColor / 360.0f, eGrayScaleSaturation / 100.0f, 1.0f);
         // Type code 0. The start and end colours are written as r,g,b,intensity.
-        return string.Format("{0},0/{1},{2},{3},{4}/{5},{6},{7},{8}", endGrayScale + this.Tile,
+        return string.Format("{0},0/{1},{2},{3},{4}/{5},{6},{7},{8}", (endGrayScale + this.Tile).ToString(customCulture),
             startValue.r.ToString(customCulture), startValue.g.ToString(customCulture),
             startValue.b.ToString(customCulture), (sGrayScaleIntensity / 100.0f).ToString(customCulture),
             endValue.r.ToString(customCulture), endValue.g.ToString(customCulture),
@@ -141,7 +141,7 @@ public class FilterCapsule
         System.Globalization.CultureInfo customCulture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
         customCulture.NumberFormat.NumberDecimalSeparator = ".";
         // Type code 1, written as "end,1/sx,sy/ex,ey".
-        return string.Format("{0},1/{1},{2}/{3},{4}", endChromatic + this.Tile,
+        return string.Format("{0},1/{1},{2}/{3},{4}", (endChromatic + this.Tile).ToString(customCulture),
             (sChromaticAberrationXOffset / 10000.0f).ToString(customCulture), (sChromaticAberrationYOffset / 10000.0f).ToString(customCulture),
             (eChromaticAberrationXOffset / 10000.0f).ToString(customCulture), (eChromaticAberrationYOffset / 10000.0f).ToString(customCulture));
     }
@@ -159,7 +159,7 @@ public class FilterCapsule
         System.Globalization.CultureInfo customCulture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
         customCulture.NumberFormat.NumberDecimalSeparator = ".";
         // Types 2 to 5 share the form "end,type/start/end".
-        return string.Format("{0},2/{1}/{2}", endNegative + this.Tile, (sNegativeIntensity / 100.0f).ToString(customCulture), (eNegativeIntensity / 100.0f).ToString(customCulture));
+        return string.Format("{0},2/{1}/{2}", (endNegative + this.Tile).ToString(customCulture), (sNegativeIntensity / 100.0f).ToString(customCulture), (eNegativeIntensity / 100.0f).ToString(customCulture));
     }
 
     public void SetGlitch(float end, float startValue, float endValue)
@@ -175,7 +175,7 @@ public class FilterCapsule
     {
         System.Globalization.CultureInfo customCulture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
         customCulture.NumberFormat.NumberDecimalSeparator = ".";
-        return string.Format("{0},3/{1}/{2}", endArtifacts + this.Tile, (sArtifactsIntensity / 10.0f).ToString(customCulture), (eArtifactsIntensity / 10.0f).ToString(customCulture));
+        return string.Format("{0},3/{1}/{2}", (endArtifacts + this.Tile).ToString(customCulture), (sArtifactsIntensity / 10.0f).ToString(customCulture), (eArtifactsIntensity / 10.0f).ToString(customCulture));
     }
 
     public void SetScanLines(float end, float startValue, float endValue)
@@ -189,7 +189,7 @@ public class FilterCapsule
     {
         System.Globalization.CultureInfo customCulture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
         customCulture.NumberFormat.NumberDecimalSeparator = ".";
-        return string.Format("{0},4/{1}/{2}", endLines + this.Tile, (sScanLinesIntensity / 100.0f).ToString(customCulture), (eScanLinesIntensity / 100.0f).ToString(customCulture));
+        return string.Format("{0},4/{1}/{2}", (endLines + this.Tile).ToString(customCulture), (sScanLinesIntensity / 100.0f).ToString(customCulture), (eScanLinesIntensity / 100.0f).ToString(customCulture));
     }
 
     public void SetHueShifting(float end, float startValue, float endValue)
@@ -204,7 +204,7 @@ public class FilterCapsule
     {
         System.Globalization.CultureInfo customCulture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
         customCulture.NumberFormat.NumberDecimalSeparator = ".";
-        return string.Format("{0},5/{1}/{2}", endHueShift + this.Tile, (sHueShift / 360.0f).ToString(customCulture), (eHueShift / 360.0f).ToString(customCulture));
+        return string.Format("{0},5/{1}/{2}", (endHueShift + this.Tile).ToString(customCulture), (sHueShift / 360.0f).ToString(customCulture), (eHueShift / 360.0f).ToString(customCulture));
     }
 
     public string GetTwist()

@@ -23,7 +23,7 @@ public class LevelSettingsManager : MonoBehaviour
 	{
 		levelName.text = editor.levelSettings[1];
 		levelSpeed.text = editor.levelSettings[4];
-		speedSlider.value = float.Parse(editor.levelSettings[4]);
+		speedSlider.value = float.Parse(editor.levelSettings[4].Replace(',', '.'), GlobalValues.MainValues.GetCI());
 		portalCheckmark.SetActive(editor.levelSettings[8] == "true");
 	}
 

@@ -74,7 +74,7 @@ public class TurretEditor : MonoBehaviour
     {
         // Inverse, active, group 2 and offset 5 give "it_2_5".
         editor.levelData[x, y].enemyArgs = string.Format("{0}{1}_{2}_{3}",
-            (inverse)? "i" : "n", (active)? "t" : "f", group, offSet);
+            (inverse)? "i" : "n", (active)? "t" : "f", group, offSet.ToString(GlobalValues.MainValues.GetCI()));
         // Releases the editor's input lock taken while the panel is open.
         editor.cantInteract = false;
         panel.SetActive(false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using GlobalValues;
@@ -182,6 +183,37 @@ namespace Tests
                 Assert.Contains("button TvActive \"Active\"\n", screen.Replace("\r", ""));
                 s.Run("click TvSave", "click Enemy:tilt", Tap(2, 0), Tap(2, 0));
                 Assert.Contains("field TiltDegrees: \"45\"", s.Show());
+            }
+        }
+
+        // E6, E7, E8 under a comma-decimal culture: the level's speed, a turret's range and a
+        // filter's fractional end are read and written with a decimal point.
+        [Fact]
+        public void CommaDecimalCultureKeepsPointDecimals()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                using (Session s = new Session())
+                {
+                    FilterCapsule filter = new FilterCapsule { Tile = 4 };
+                    filter.SetGrayScale(12.5f, Color.red, Color.red);
+                    filter.SetNegative(12.5f, 0.5f, 1);
+                    Levels.Save(Path.Combine(s.Levels, "level00000"), Levels.Header("Run", speed: "9.000"), Levels.Straight(10, (0, "1:64:n:nt_1_5,1,1,1,1")), filters: new[] { filter });
+                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                    s.Restart();
+                    s.Run("click Run", "click EditLevel", "wait 0.1", "click Settings");
+                    Assert.Contains("slider SpeedSlider: 9\n", s.Show().Replace("\r", ""));
+                    s.Run("click CloseSettings", "click Enemy:turret", Tap(0, 0), Tap(0, 0), "type TurretRange 5.5", "click TurretSave",
+                        "click SaveExit", "wait 0.1", "click Run", "click EditLevel", "wait 0.1");
+                    string screen = s.Show();
+                    Assert.Contains("row 0 (y 360): 1:64:nt_1_5.5 1", screen);
+                    Assert.Contains("filters: row 4 [grayscale, negative]", screen);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
