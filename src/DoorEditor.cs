@@ -37,7 +37,7 @@ public class DoorEditor : MonoBehaviour
 
     public void SetGroup(string args)
     {
-        group = Mathf.Max(int.Parse(args), 1);
+        group = Mathf.Max(int.TryParse(args, out int typed) ? typed : group, 1);
         groupEditor.text = group.ToString();
     }
 

@@ -31,6 +31,7 @@ public class GrayScaleEditor : MonoBehaviour
         LoadFilterSettings();
         optionA.SetActive(true);
         optionB.SetActive(false);
+        optionIndicator.text = "Start";
         start = true;
     }
 

@@ -132,15 +132,15 @@ public class LaserBlockEditor : MonoBehaviour
         switch(editingZone)
         {
             case 0:
-                groupA = Mathf.Max(int.Parse(arg), 0);
+                groupA = Mathf.Max(int.TryParse(arg, out int typedA) ? typedA : groupA, 0);
                 groupEditor.text = groupA.ToString();
                 break;
             case 1:
-                groupB = Mathf.Max(int.Parse(arg), 0);
+                groupB = Mathf.Max(int.TryParse(arg, out int typedB) ? typedB : groupB, 0);
                 groupEditor.text = groupB.ToString();
                 break;
             case 2:
-                groupC = Mathf.Max(int.Parse(arg), 0);
+                groupC = Mathf.Max(int.TryParse(arg, out int typedC) ? typedC : groupC, 0);
                 groupEditor.text = groupC.ToString();
                 break;
             default:

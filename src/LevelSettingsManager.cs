@@ -39,7 +39,7 @@ public class LevelSettingsManager : MonoBehaviour
 
 	public void SetLevelSpeed(string speed)
 	{
-		float num = float.Parse(speed);
+		float num = float.TryParse(speed, out float typed) ? typed : speedSlider.value;
 		num = Mathf.Clamp(num, 6f, 12.5f);
 		levelSpeed.text = num.ToString("0.000");
 		speedSlider.value = float.Parse(num.ToString("0.000"));

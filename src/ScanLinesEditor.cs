@@ -93,9 +93,9 @@ public class ScanLinesEditor : MonoBehaviour {
 
     public void SetEndPos(string value)
     {
-        // Text that is not an integer makes int.Parse throw. Numbers are clamped to 0..250, so
+        // Text that is not an integer keeps the stored end. Numbers are clamped to 0..250, so
         // "300" stores 250.
-        int x = Mathf.Clamp(int.Parse(value), 0, 250);
+        int x = Mathf.Clamp(int.TryParse(value, out int typed) ? typed : Mathf.RoundToInt(editingFilter.endLines), 0, 250);
 
         endPos.text = x.ToString("0");
 
