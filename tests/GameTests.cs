@@ -172,26 +172,19 @@ namespace Tests
         [Fact]
         public void RandomJumpGroundIsCrossedOnTheLaneItJumpsTo()
         {
-            using (Session s = Play(Levels.Straight(40, (20, "1,1,41,1,1"))))
-            {
-                int lane = 2;
-                for (int x = 0; x < 5; x++)
-                    if (MainValues.randers[x, 20] != 0) lane = x;
-                s.Run("tap", "drag " + (lane - 2));
-                To(s, 22);
-                Assert.False(MainValues.loose);
-            }
-            // A random block on that row stops the ball on the lane the ground jumped to.
-            using (Session s = Play(Levels.Straight(40, (20, "1,1:247,41,1:247,1"))))
-            {
-                int lane = 2;
-                for (int x = 0; x < 5; x++)
-                    if (MainValues.randers[x, 20] != 0) lane = x;
-                s.Run("tap", "drag " + (lane - 2));
-                To(s, 21);
-                Assert.Equal(lane != 2, MainValues.loose);
-                if (lane == 2) Assert.True(Ball.y > 0.6f, "the ball jumps");
-            }
+            // With random blocks on that row, the block on the lane the ground jumped to stops the ball.
+            foreach (string row in new[] { "1,1,41,1,1", "1,1:247,41,1:247,1" })
+                using (Session s = Play(Levels.Straight(40, (20, row))))
+                {
+                    int lane = 2;
+                    for (int x = 0; x < 5; x++)
+                        if (MainValues.randers[x, 20] != 0) lane = x;
+                    s.Run("tap", "drag " + (lane - 2));
+                    To(s, 22);
+                    bool blocked = row.Contains(":247") && lane != 2;
+                    Assert.Equal(blocked, MainValues.loose);
+                    if (!blocked) Assert.True(Ball.y > 0.6f, "the ball jumps");
+                }
         }
 
         // The random path carries the ball on its tiles in every lane and nowhere else.
