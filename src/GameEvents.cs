@@ -489,7 +489,7 @@ public class GameEvents : MonoBehaviour
         #region Qingxie
         else if (j[(int)jumpingHeight, checkX, checkY] == 26)
         {
-            qdeg = float.Parse(tg.levelMemory[checkX - 3, checkY].enemyArgs, System.Globalization.CultureInfo.InvariantCulture);
+            qdeg = float.Parse(tg.levelMemory[checkX - 3, checkY].enemyArgs, GlobalValues.MainValues.GetCI());
             isQingxieL = 1;
             qingxieLStart = transform.position.z;
         }
