@@ -268,7 +268,7 @@ namespace Host
             PlaySound endSound = end.AddComponent<PlaySound>();
             endSound.sound = end.AddComponent<AudioSource>();
             endSound.playDistance = 6;
-            tiles.ends = new[] { end, end };
+            tiles.ends = new[] { end };
 
             GameObject plain = Model("Tile", prefabs, ground);
             GameObject pad = Model("JumpPadTile", prefabs, ground);
