@@ -22,7 +22,7 @@ namespace Tests
             return s;
         }
 
-        // E1, E8 save and exit, M3: a level keeps its tiles, markers and settings through the menu.
+        // Save and exit: a level keeps its tiles, markers and settings through the menu.
         [Fact]
         public void StoredLevelOpensWithItsTilesMarkersAndSettings()
         {
@@ -46,7 +46,7 @@ namespace Tests
             }
         }
 
-        // E1, M7: a fanmade text level opens with its ids mapped, built-in ones and the tileIdMap's.
+        // A fanmade text level opens with its ids mapped, built-in ones and the tileIdMap's.
         [Fact]
         public void FanmadeLevelOpensWithItsTilesMapped()
         {
@@ -66,7 +66,7 @@ namespace Tests
             }
         }
 
-        // E2: ground, enemies and items placed and erased; a second click on a capsule opens its choices.
+        // Ground, enemies and items placed and erased; a second click on a capsule opens its choices.
         [Fact]
         public void PlacesAndErasesFromTheSelectionMenu()
         {
@@ -93,7 +93,7 @@ namespace Tests
                 Assert.Contains("gems 30 of 30, crowns 3 of 3", s.Show());
         }
 
-        // E3: a theme marker gets a built-in theme and a design option, is opened again and deleted.
+        // A theme marker gets a built-in theme and a design option, is opened again and deleted.
         [Fact]
         public void ThemeMarkerIsSetAndDeleted()
         {
@@ -105,7 +105,7 @@ namespace Tests
             }
         }
 
-        // E4: the effect editors set their values (clamped), removing the last effect deletes the filter.
+        // The effect editors set their values (clamped), removing the last effect deletes the filter.
         [Fact]
         public void FilterEffectsAreEditedAndTheLastRemovedDeletesTheFilter()
         {
@@ -129,7 +129,7 @@ namespace Tests
             }
         }
 
-        // E5: the start marker is set and moved; a second tap on it removes it.
+        // The start marker is set and moved; a second tap on it removes it.
         [Fact]
         public void StartMarkerIsMovedAndASecondTapRemovesIt()
         {
@@ -141,7 +141,7 @@ namespace Tests
             }
         }
 
-        // E6: a second tap on an object opens its editor with its settings; the changed ones go to the cell.
+        // A second tap on an object opens its editor with its settings; the changed ones go to the cell.
         [Fact]
         public void ObjectEditorsSaveTheirSettingsToTheCell()
         {
@@ -163,7 +163,7 @@ namespace Tests
             }
         }
 
-        // E6: a stored door, TV gate and tilt open their windows with the stored values.
+        // A stored door, TV gate and tilt open their windows with the stored values.
         [Fact]
         public void ObjectEditorsShowTheStoredValues()
         {
@@ -186,7 +186,7 @@ namespace Tests
             }
         }
 
-        // E6, E7, E8 under a comma-decimal culture: the level's speed, a turret's range and a
+        // Under a comma-decimal culture: the level's speed, a turret's range and a
         // filter's fractional end are read and written with a decimal point.
         [Fact]
         public void CommaDecimalCultureKeepsPointDecimals()
@@ -217,7 +217,7 @@ namespace Tests
             }
         }
 
-        // E7: the speed stays within 6 to 12.5, the toggles show their state, the music goes into the file.
+        // The speed stays within 6 to 12.5, the toggles show their state, the music goes into the file.
         [Fact]
         public void LevelSettingsClampTheSpeedAndStoreTheMusic()
         {
@@ -240,7 +240,7 @@ namespace Tests
             }
         }
 
-        // E8: Save writes the level and stays; save and play opens the game with it.
+        // Save writes the level and stays; save and play opens the game with it.
         [Fact]
         public void SaveStaysAndSaveAndPlayOpensTheGame()
         {
@@ -254,7 +254,7 @@ namespace Tests
             }
         }
 
-        // E8, G11: save and preview runs the level without collisions and the ball not drawn; back
+        // Save and preview runs the level without collisions and the ball not drawn; back
         // in the editor, the settings' play button plays it with them.
         [Fact]
         public void PreviewRunsWithoutCollisionsAndPlayAfterItWithThem()
@@ -272,7 +272,7 @@ namespace Tests
             }
         }
 
-        // E9: the view moves by the axis and the hold buttons, not below row 0, showing the theme there.
+        // The view moves by the axis and the hold buttons, not below row 0, showing the theme there.
         [Fact]
         public void ViewMovesAndShowsTheThemeAtItsPosition()
         {

@@ -158,7 +158,7 @@ namespace Tests
             return most;
         }
 
-        // M10: random colours (fog and background alike), the title fading in and its letters
+        // Random colours (fog and background alike), the title fading in and its letters
         // jittering after a second, the buttons dropping in after a second, the slides.
         [Fact]
         public void MenuAnimatesAndColours()

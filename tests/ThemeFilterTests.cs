@@ -63,7 +63,7 @@ namespace Tests
             }
         }
 
-        // E3, G8: a custom theme made in the editor of eight pictures is stored in the level file,
+        // A custom theme made in the editor of eight pictures is stored in the level file,
         // and the game, started anew, shows their textures.
         [Fact]
         public void CustomThemeFromEightPicturesIsStoredAndPlayed()
