@@ -186,51 +186,51 @@ public class LevelDecompiler : MonoBehaviour
 		{
 			ETS.SetCustomTheme(customSet.theme);
 		}
-		string[] array = levelData.Split(new string[2] { Environment.NewLine, "\n" }, StringSplitOptions.None);
-		dataCapsule[,] array2 = new dataCapsule[5, array.Length + 1];
-		byte[,] array3 = new byte[7, array.Length];
-		byte[,,] array4 = new byte[3, 11, array.Length];
-		for (int i = 0; i < array.Length; i++)
+		string[] rows = levelData.Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.None);
+		dataCapsule[,] tiles = new dataCapsule[5, rows.Length + 1];
+		byte[,] groundCollisions = new byte[7, rows.Length];
+		byte[,,] enemyCollisions = new byte[3, 11, rows.Length];
+		for (int i = 0; i < rows.Length; i++)
 		{
-			if (!array[i].Contains(","))
+			if (!rows[i].Contains(","))
 			{
 				continue;
 			}
-			string[] array5 = array[i].Split(',');
-			for (int j = 0; j < array5.Length && j < array2.GetLength(0); j++)
+			string[] cells = rows[i].Split(',');
+			for (int j = 0; j < cells.Length && j < tiles.GetLength(0); j++)
 			{
 				int enemyID = 0;
 				string args = "";
 				string enemyArgs = "";
-				array2[j, i] = new dataCapsule();
+				tiles[j, i] = new dataCapsule();
 				int id;
-				if (!array5[j].Contains(":"))
+				if (!cells[j].Contains(":"))
 				{
-					id = int.Parse(array5[j]);
+					id = int.Parse(cells[j]);
 				}
 				else
 				{
-					string[] array6 = array5[j].Split(':');
-					id = int.Parse(array6[0]);
-					enemyID = int.Parse(array6[1]);
-					if (array6.Length >= 3)
+					string[] cellParts = cells[j].Split(':');
+					id = int.Parse(cellParts[0]);
+					enemyID = int.Parse(cellParts[1]);
+					if (cellParts.Length >= 3)
 					{
-						args = array6[2];
+						args = cellParts[2];
 					}
-					if (array6.Length >= 4)
+					if (cellParts.Length >= 4)
 					{
-						enemyArgs = array6[3];
+						enemyArgs = cellParts[3];
 					}
 				}
-				array2[j, i].ID = id;
-				array2[j, i].enemyID = enemyID;
-				array2[j, i].Args = args;
-				array2[j, i].enemyArgs = enemyArgs;
+				tiles[j, i].ID = id;
+				tiles[j, i].enemyID = enemyID;
+				tiles[j, i].Args = args;
+				tiles[j, i].enemyArgs = enemyArgs;
 				for (int k = 0; k < ids.Length; k++)
 				{
 					if (id == ids[k])
 					{
-						array3[j + 1, i] = 1;
+						groundCollisions[j + 1, i] = 1;
 						break;
 					}
 				}
@@ -238,8 +238,7 @@ public class LevelDecompiler : MonoBehaviour
 				{
 					continue;
 				}
-				CollisionSetup[] array7 = groundedCollisionBlock;
-				foreach (CollisionSetup collisionSetup in array7)
+				foreach (CollisionSetup collisionSetup in groundedCollisionBlock)
 				{
 					if (collisionSetup.ID != id)
 					{
@@ -247,15 +246,15 @@ public class LevelDecompiler : MonoBehaviour
 					}
 					for (int l = 0; l < collisionSetup.block.Length; l++)
 					{
-						if (j + collisionSetup.block[l].x < 5 && j + collisionSetup.block[l].x >= 0 && i + collisionSetup.block[l].z > 0 && i + collisionSetup.block[l].z < array3.GetLength(1))
+						if (j + collisionSetup.block[l].x < 5 && j + collisionSetup.block[l].x >= 0 && i + collisionSetup.block[l].z > 0 && i + collisionSetup.block[l].z < groundCollisions.GetLength(1))
 						{
 							if (collisionSetup.ground)
 							{
-								array3[j + collisionSetup.block[l].x + 1, i + collisionSetup.block[l].z] = collisionSetup.block[l].collisionType;
+								groundCollisions[j + collisionSetup.block[l].x + 1, i + collisionSetup.block[l].z] = collisionSetup.block[l].collisionType;
 							}
 							else
 							{
-								array4[collisionSetup.block[l].yLayer, collisionSetup.block[l].x + j + 3, collisionSetup.block[l].z + i] = collisionSetup.block[l].collisionType;
+								enemyCollisions[collisionSetup.block[l].yLayer, collisionSetup.block[l].x + j + 3, collisionSetup.block[l].z + i] = collisionSetup.block[l].collisionType;
 							}
 						}
 					}
@@ -266,88 +265,88 @@ public class LevelDecompiler : MonoBehaviour
 				}
 				for (int m = 0; m < collisionBlock[tg.objs[enemyID - 1].collisionID - 1].block.Length; m++)
 				{
-					CollisionSetup collisionSetup2 = collisionBlock[tg.objs[enemyID - 1].collisionID - 1];
-					if (collisionSetup2.block[m].x + j + 3 >= 0 && collisionSetup2.block[m].x + j + 3 < 11 && collisionSetup2.block[m].z + i >= 0 && collisionSetup2.block[m].z + i < array4.GetLength(2) && array4[collisionSetup2.block[m].yLayer, collisionSetup2.block[m].x + j + 3, collisionSetup2.block[m].z + i] != 5 && array4[collisionSetup2.block[m].yLayer, collisionSetup2.block[m].x + j + 3, collisionSetup2.block[m].z + i] != 6)
+					CollisionSetup enemySetup = collisionBlock[tg.objs[enemyID - 1].collisionID - 1];
+					if (enemySetup.block[m].x + j + 3 >= 0 && enemySetup.block[m].x + j + 3 < 11 && enemySetup.block[m].z + i >= 0 && enemySetup.block[m].z + i < enemyCollisions.GetLength(2) && enemyCollisions[enemySetup.block[m].yLayer, enemySetup.block[m].x + j + 3, enemySetup.block[m].z + i] != 5 && enemyCollisions[enemySetup.block[m].yLayer, enemySetup.block[m].x + j + 3, enemySetup.block[m].z + i] != 6)
 					{
-						array4[collisionSetup2.block[m].yLayer, collisionSetup2.block[m].x + j + 3, collisionSetup2.block[m].z + i] = collisionSetup2.block[m].collisionType;
+						enemyCollisions[enemySetup.block[m].yLayer, enemySetup.block[m].x + j + 3, enemySetup.block[m].z + i] = enemySetup.block[m].collisionType;
 					}
 				}
 			}
 		}
 		Debug.Log(levelEvents);
-		string[] array8 = levelEvents.Split(new string[2] { Environment.NewLine, "\n" }, StringSplitOptions.None)[0].Split(';');
+		string[] events = levelEvents.Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.None)[0].Split(';');
 		ThemeCapsule[] themeEvent = new ThemeCapsule[0];
 		FilterInfo[] filterEvent = new FilterInfo[0];
-		for (int j = 0; j < array8.Length; j++)
+		for (int j = 0; j < events.Length; j++)
 		{
-			string[] array9 = array8[j].Split(':');
-			if (array9[0].Equals("1"))
+			string[] eventParts = events[j].Split(':');
+			if (eventParts[0].Equals("1"))
 			{
-				string[] array10 = array9[1].Split(',');
+				string[] themeValues = eventParts[1].Split(',');
 				ThemeCapsule themeCapsule = new ThemeCapsule();
-				themeCapsule.Tile = int.Parse(array10[0]);
-				themeCapsule.ThemeID = int.Parse(array10[1]);
-				if (array9.Length == 3)
+				themeCapsule.Tile = int.Parse(themeValues[0]);
+				themeCapsule.ThemeID = int.Parse(themeValues[1]);
+				if (eventParts.Length == 3)
 				{
-					string[] array11 = array9[2].Split('/');
-					themeCapsule.levelDesign = new LevelDesign[array11.Length];
-					for (int k = 0; k < array11.Length; k++)
+					string[] designs = eventParts[2].Split('/');
+					themeCapsule.levelDesign = new LevelDesign[designs.Length];
+					for (int k = 0; k < designs.Length; k++)
 					{
 						themeCapsule.levelDesign[k] = new LevelDesign();
-						string[] array12 = array11[k].Split(',');
-						themeCapsule.levelDesign[k].type = short.Parse(array12[0]);
-						themeCapsule.levelDesign[k].style = byte.Parse(array12[1]);
+						string[] design = designs[k].Split(',');
+						themeCapsule.levelDesign[k].type = short.Parse(design[0]);
+						themeCapsule.levelDesign[k].style = byte.Parse(design[1]);
 					}
 				}
-				if (array9.Length == 4)
+				if (eventParts.Length == 4)
 				{
-					string[] array13 = array9[3].Split('/');
-					themeCapsule.levelDesign = new LevelDesign[array13.Length];
-					for (int l = 0; l < array13.Length; l++)
+					string[] designs = eventParts[3].Split('/');
+					themeCapsule.levelDesign = new LevelDesign[designs.Length];
+					for (int l = 0; l < designs.Length; l++)
 					{
 						themeCapsule.levelDesign[l] = new LevelDesign();
-						string[] array14 = array13[l].Split(',');
-						themeCapsule.levelDesign[l].type = short.Parse(array14[0]);
-						themeCapsule.levelDesign[l].style = byte.Parse(array14[1]);
+						string[] design = designs[l].Split(',');
+						themeCapsule.levelDesign[l].type = short.Parse(design[0]);
+						themeCapsule.levelDesign[l].style = byte.Parse(design[1]);
 					}
 				}
 				themeEvent = Editor1.AddTheme(themeEvent, themeCapsule);
 			}
-			if (array9[0].Equals("2"))
+			if (eventParts[0].Equals("2"))
 			{
-				string[] array15 = new string[1] { array9[2] };
-				for (int m = 3; m < array9.Length; m++)
+				string[] filterData = new string[] { eventParts[2] };
+				for (int m = 3; m < eventParts.Length; m++)
 				{
-					array15 = GlobalValues.Methods.Append(array15, array9[m]);
+					filterData = GlobalValues.Methods.Append(filterData, eventParts[m]);
 				}
-				FilterInfo item = new FilterInfo(int.Parse(array9[1]), array15);
-				filterEvent = GlobalValues.Methods.Append(filterEvent, item);
+				FilterInfo filter = new FilterInfo(int.Parse(eventParts[1]), filterData);
+				filterEvent = GlobalValues.Methods.Append(filterEvent, filter);
 			}
 		}
-		string[] array16 = levelHeader.Split(';');
+		string[] header = levelHeader.Split(';');
 		if (!editor)
 		{
-			array16[4] = array16[4].Replace(',', '.');
-			GlobalValues.MainValues.levelSpeed = float.Parse(array16[4], cultureInfo);
-			float num = float.Parse(array16[5], cultureInfo);
-			if (num < 5f)
+			header[4] = header[4].Replace(',', '.');
+			GlobalValues.MainValues.levelSpeed = float.Parse(header[4], cultureInfo);
+			float levelLength = float.Parse(header[5], cultureInfo);
+			if (levelLength < 5f)
 			{
-				num = 5f;
+				levelLength = 5f;
 			}
-			GlobalValues.MainValues.levelLength = num;
-			GlobalValues.MainValues.startPortal = array16[8] != "" && array16[8] != "false";
-			GlobalValues.MainValues.invencible = array16[9] != "" && array16[9] != "false";
-			GlobalValues.MainValues.shadow = array16[0] != "" && array16[0] != "false";
+			GlobalValues.MainValues.levelLength = levelLength;
+			GlobalValues.MainValues.startPortal = header[8] != "" && header[8] != "false";
+			GlobalValues.MainValues.invencible = header[9] != "" && header[9] != "false";
+			GlobalValues.MainValues.shadow = header[0] != "" && header[0] != "false";
 			shadow.SetActive(GlobalValues.MainValues.shadow);
 			portal.SetActive(GlobalValues.MainValues.startPortal);
-			ui.gemsMax = byte.Parse(array16[6]);
-			ui.crownMax = byte.Parse(array16[7]);
-			ui.SetLevelInfo(array16[1]);
+			ui.gemsMax = byte.Parse(header[6]);
+			ui.crownMax = byte.Parse(header[7]);
+			ui.SetLevelInfo(header[1]);
 			te.SetValues(filterEvent, themeEvent);
-			tg.SetValues(array2, Mathf.RoundToInt(num));
-			ge.SetCollisions(array3, array4);
-			levelTracker.levelSpeed = float.Parse(array16[4], cultureInfo);
-			gs.levelSpeed = float.Parse(array16[4], cultureInfo);
+			tg.SetValues(tiles, Mathf.RoundToInt(levelLength));
+			ge.SetCollisions(groundCollisions, enemyCollisions);
+			levelTracker.levelSpeed = float.Parse(header[4], cultureInfo);
+			gs.levelSpeed = float.Parse(header[4], cultureInfo);
 			if (music.Length > 4)
 			{
 				FileBrowserHelpers.WriteBytesToFile(Application.persistentDataPath + "/baseMusic.bm", music);
@@ -356,56 +355,55 @@ public class LevelDecompiler : MonoBehaviour
 			return;
 		}
 		core1.themes = themeEvent;
-		FilterCapsule[] array17 = new FilterCapsule[filterEvent.Length];
-		for (int m = 0; m < array17.Length; m++)
+		FilterCapsule[] filters = new FilterCapsule[filterEvent.Length];
+		for (int m = 0; m < filters.Length; m++)
 		{
-			array17[m] = new FilterCapsule();
-			array17[m].Tile = filterEvent[m].pos;
-			string[] array18 = filterEvent[m].data;
-			foreach (string obj in array18)
+			filters[m] = new FilterCapsule();
+			filters[m].Tile = filterEvent[m].pos;
+			foreach (string effect in filterEvent[m].data)
 			{
-				string[] array19 = obj.Split('/');
-				string[] array20 = array19[0].Split(',');
-				string[] array21 = array19[1].Split(',');
-				string[] array22 = array19[2].Split(',');
-				if (array20[1].Equals("0"))
+				string[] effectParts = effect.Split('/');
+				string[] endAndType = effectParts[0].Split(',');
+				string[] startValues = effectParts[1].Split(',');
+				string[] endValues = effectParts[2].Split(',');
+				if (endAndType[1].Equals("0"))
 				{
-					array17[m].SetGrayScale(float.Parse(array20[0], cultureInfo), new Color(float.Parse(array21[0], cultureInfo), float.Parse(array21[1], cultureInfo), float.Parse(array21[2], cultureInfo), float.Parse(array21[3], cultureInfo)), new Color(float.Parse(array22[0], cultureInfo), float.Parse(array22[1], cultureInfo), float.Parse(array22[2], cultureInfo), float.Parse(array22[3], cultureInfo)));
+					filters[m].SetGrayScale(float.Parse(endAndType[0], cultureInfo), new Color(float.Parse(startValues[0], cultureInfo), float.Parse(startValues[1], cultureInfo), float.Parse(startValues[2], cultureInfo), float.Parse(startValues[3], cultureInfo)), new Color(float.Parse(endValues[0], cultureInfo), float.Parse(endValues[1], cultureInfo), float.Parse(endValues[2], cultureInfo), float.Parse(endValues[3], cultureInfo)));
 					continue;
 				}
-				if (array20[1].Equals("1"))
+				if (endAndType[1].Equals("1"))
 				{
-					array17[m].SetChromaticAberration(float.Parse(array20[0], cultureInfo), new Vector2(float.Parse(array21[0], cultureInfo), float.Parse(array21[1], cultureInfo)), new Vector2(float.Parse(array22[0], cultureInfo), float.Parse(array22[1], cultureInfo)));
+					filters[m].SetChromaticAberration(float.Parse(endAndType[0], cultureInfo), new Vector2(float.Parse(startValues[0], cultureInfo), float.Parse(startValues[1], cultureInfo)), new Vector2(float.Parse(endValues[0], cultureInfo), float.Parse(endValues[1], cultureInfo)));
 					continue;
 				}
-				if (array20[1].Equals("2"))
+				if (endAndType[1].Equals("2"))
 				{
-					array17[m].SetNegative(float.Parse(array20[0], cultureInfo), float.Parse(array21[0], cultureInfo), float.Parse(array22[0], cultureInfo));
+					filters[m].SetNegative(float.Parse(endAndType[0], cultureInfo), float.Parse(startValues[0], cultureInfo), float.Parse(endValues[0], cultureInfo));
 					continue;
 				}
-				if (array20[1].Equals("3"))
+				if (endAndType[1].Equals("3"))
 				{
-					array17[m].SetGlitch(float.Parse(array20[0], cultureInfo), float.Parse(array21[0], cultureInfo), float.Parse(array22[0], cultureInfo));
+					filters[m].SetGlitch(float.Parse(endAndType[0], cultureInfo), float.Parse(startValues[0], cultureInfo), float.Parse(endValues[0], cultureInfo));
 					continue;
 				}
-				if (array20[1].Equals("4"))
+				if (endAndType[1].Equals("4"))
 				{
-					array17[m].SetScanLines(float.Parse(array20[0], cultureInfo), float.Parse(array21[0], cultureInfo), float.Parse(array22[0], cultureInfo));
+					filters[m].SetScanLines(float.Parse(endAndType[0], cultureInfo), float.Parse(startValues[0], cultureInfo), float.Parse(endValues[0], cultureInfo));
 					continue;
 				}
-				if (array20[1].Equals("5"))
+				if (endAndType[1].Equals("5"))
 				{
-					array17[m].SetHueShifting(float.Parse(array20[0], cultureInfo), float.Parse(array21[0], cultureInfo), float.Parse(array22[0], cultureInfo));
+					filters[m].SetHueShifting(float.Parse(endAndType[0], cultureInfo), float.Parse(startValues[0], cultureInfo), float.Parse(endValues[0], cultureInfo));
 					continue;
 				}
-				if (array20[1].Equals("6"))
+				if (endAndType[1].Equals("6"))
 				{
-					array17[m].useTwist = int.Parse(array20[0]) > 0;
+					filters[m].useTwist = int.Parse(endAndType[0]) > 0;
 				}
 			}
 		}
-		core1.filters = array17;
-		core1.SetData(array2, array16);
+		core1.filters = filters;
+		core1.SetData(tiles, header);
 	}
 
 	private void RandomJumping(int x, int z)
