@@ -408,27 +408,27 @@ public class LevelDecompiler : MonoBehaviour
 
 	private void RandomJumping(int x, int z)
 	{
-		int num = levelMemory[x, z].enemyID;
-		int num2 = UnityEngine.Random.Range(1, 6);
-		if (num == 189)
+		int enemyID = levelMemory[x, z].enemyID;
+		int roll = UnityEngine.Random.Range(1, 6);
+		if (enemyID == 189)
 		{
-			if (num2 == 1)
+			if (roll == 1)
 			{
 				levelMemory[x, z].enemyID = 185;
 			}
-			if (num2 == 2)
+			if (roll == 2)
 			{
 				levelMemory[x, z].enemyID = 186;
 			}
-			if (num2 == 3)
+			if (roll == 3)
 			{
 				levelMemory[x, z].enemyID = 187;
 			}
-			if (num2 == 4)
+			if (roll == 4)
 			{
 				levelMemory[x, z].enemyID = 188;
 			}
-			if (num2 == 5)
+			if (roll == 5)
 			{
 				levelMemory[x, z].enemyID = 185;
 			}
@@ -437,71 +437,71 @@ public class LevelDecompiler : MonoBehaviour
 
 	public void CompileData(dataCapsule[,] dc, ThemeCapsule[] tc, FilterCapsule[] fc, int levelLength, bool play = false)
 	{
-		string[] array = new string[tc.Length];
+		string[] themeEvents = new string[tc.Length];
 		for (int i = 0; i < tc.Length; i++)
 		{
-			string[] array2 = new string[tc[i].levelDesign.Length];
+			string[] designs = new string[tc[i].levelDesign.Length];
 			for (int j = 0; j < tc[i].levelDesign.Length; j++)
 			{
-				array2[j] = $"{tc[i].levelDesign[j].type},{tc[i].levelDesign[j].style}";
+				designs[j] = $"{tc[i].levelDesign[j].type},{tc[i].levelDesign[j].style}";
 			}
-			array[i] = $"1:{tc[i].Tile},{tc[i].ThemeID}:{string.Join("/", array2)}";
+			themeEvents[i] = $"1:{tc[i].Tile},{tc[i].ThemeID}:{string.Join("/", designs)}";
 		}
-		string[] array3 = new string[fc.Length];
+		string[] filterEvents = new string[fc.Length];
 		for (int k = 0; k < fc.Length; k++)
 		{
-			array3[k] = $"2:{fc[k].Tile}";
+			filterEvents[k] = $"2:{fc[k].Tile}";
 			if (fc[k].useArtifacts)
 			{
-				array3[k] = array3[k] + ":" + fc[k].GetGlitch();
+				filterEvents[k] = filterEvents[k] + ":" + fc[k].GetGlitch();
 			}
 			if (fc[k].useChromatic)
 			{
-				array3[k] = array3[k] + ":" + fc[k].GetChromaticAberration();
+				filterEvents[k] = filterEvents[k] + ":" + fc[k].GetChromaticAberration();
 			}
 			if (fc[k].useGrayScale)
 			{
-				array3[k] = array3[k] + ":" + fc[k].GetGrayScale();
+				filterEvents[k] = filterEvents[k] + ":" + fc[k].GetGrayScale();
 			}
 			if (fc[k].useHueShift)
 			{
-				array3[k] = array3[k] + ":" + fc[k].GetHueShifting();
+				filterEvents[k] = filterEvents[k] + ":" + fc[k].GetHueShifting();
 			}
 			if (fc[k].useLines)
 			{
-				array3[k] = array3[k] + ":" + fc[k].GetScanLines();
+				filterEvents[k] = filterEvents[k] + ":" + fc[k].GetScanLines();
 			}
 			if (fc[k].useNegative)
 			{
-				array3[k] = array3[k] + ":" + fc[k].GetNegative();
+				filterEvents[k] = filterEvents[k] + ":" + fc[k].GetNegative();
 			}
-			array3[k] = array3[k] + ":" + fc[k].GetTwist();
+			filterEvents[k] = filterEvents[k] + ":" + fc[k].GetTwist();
 		}
-		levelEvents = string.Join(";", array);
-		levelEvents = levelEvents + ";" + string.Join(";", array3);
-		string[] array4 = new string[levelLength];
+		levelEvents = string.Join(";", themeEvents);
+		levelEvents = levelEvents + ";" + string.Join(";", filterEvents);
+		string[] rows = new string[levelLength];
 		for (int l = 0; l < levelLength; l++)
 		{
-			string[] array5 = new string[5];
+			string[] cells = new string[5];
 			for (int m = 0; m < 5; m++)
 			{
-				array5[m] = dc[m, l].ID.ToString();
+				cells[m] = dc[m, l].ID.ToString();
 				if (dc[m, l].enemyID != 0 || !dc[m, l].Args.Equals("n") || !dc[m, l].enemyArgs.Equals("n"))
 				{
-					array5[m] = array5[m] + ":" + dc[m, l].enemyID;
+					cells[m] = cells[m] + ":" + dc[m, l].enemyID;
 				}
 				if (!dc[m, l].Args.Equals("n") || !dc[m, l].enemyArgs.Equals("n"))
 				{
-					array5[m] = array5[m] + ":" + dc[m, l].Args;
+					cells[m] = cells[m] + ":" + dc[m, l].Args;
 				}
 				if (!dc[m, l].enemyArgs.Equals("n"))
 				{
-					array5[m] = array5[m] + ":" + dc[m, l].enemyArgs;
+					cells[m] = cells[m] + ":" + dc[m, l].enemyArgs;
 				}
 			}
-			array4[l] = string.Join(",", array5);
+			rows[l] = string.Join(",", cells);
 		}
-		levelData = string.Join(Environment.NewLine, array4);
+		levelData = string.Join(Environment.NewLine, rows);
 		if (GlobalValues.MainValues.levelPath != "null")
 		{
 			SaveLevel(GlobalValues.MainValues.levelPath);
@@ -593,33 +593,33 @@ public class LevelDecompiler : MonoBehaviour
 				if (GlobalValues.MainValues.levelIdentifier.SequenceEqual(binaryReader.ReadBytes(7)))
 				{
 					binaryReader.ReadBytes(1);
-					byte[] bytes = ReadBlock(binaryReader);
-					byte[] bytes2 = ReadBlock(binaryReader);
-					byte[] bytes3 = ReadBlock(binaryReader);
+					byte[] headerBlock = ReadBlock(binaryReader);
+					byte[] eventsBlock = ReadBlock(binaryReader);
+					byte[] dataBlock = ReadBlock(binaryReader);
 					music = ReadBlock(binaryReader);
-					levelHeader = GZip.Decrypt(GZip.Decompress(bytes));
-					levelEvents = GZip.Decrypt(GZip.Decompress(bytes2));
-					levelData = GZip.Decrypt(GZip.Decompress(bytes3));
+					levelHeader = GZip.Decrypt(GZip.Decompress(headerBlock));
+					levelEvents = GZip.Decrypt(GZip.Decompress(eventsBlock));
+					levelData = GZip.Decrypt(GZip.Decompress(dataBlock));
 					try
 					{
-						byte[] bytes4 = ReadBlock(binaryReader);
-						resData = GZip.Decrypt(GZip.Decompress(bytes4));
+						byte[] resBlock = ReadBlock(binaryReader);
+						resData = GZip.Decrypt(GZip.Decompress(resBlock));
 						customSet.Read(resData);
-						int num = binaryReader.ReadInt32();
+						int themeCount = binaryReader.ReadInt32();
 						GlobalValues.MainValues.TexturePool.Clear();
-						for (int i = 0; i < num; i++)
+						for (int i = 0; i < themeCount; i++)
 						{
-							Theme value = customSet.theme[i];
-							value.Texture = new List<byte[]>();
+							Theme theme = customSet.theme[i];
+							theme.Texture = new List<byte[]>();
 							GlobalValues.MainValues.TexturePool.Add(new List<Texture>());
 							for (int j = 0; j <= 7; j++)
 							{
-								value.Texture.Add(ReadBlock(binaryReader));
+								theme.Texture.Add(ReadBlock(binaryReader));
 								Texture2D texture2D = new Texture2D(0, 0);
-								texture2D.LoadImage(value.Texture[j]);
+								texture2D.LoadImage(theme.Texture[j]);
 								GlobalValues.MainValues.TexturePool[i].Add(texture2D);
 							}
-							customSet.theme[i] = value;
+							customSet.theme[i] = theme;
 						}
 					}
 					catch
@@ -641,12 +641,12 @@ public class LevelDecompiler : MonoBehaviour
 
 	private static byte[] ReadBlock(BinaryReader reader)
 	{
-		int num = reader.ReadInt32();
-		if (num < 0 || num > reader.BaseStream.Length - reader.BaseStream.Position)
+		int length = reader.ReadInt32();
+		if (length < 0 || length > reader.BaseStream.Length - reader.BaseStream.Position)
 		{
 			throw new InvalidDataException("Level block length out of range");
 		}
-		return reader.ReadBytes(num);
+		return reader.ReadBytes(length);
 	}
 
 	private void SaveLevel(string levelPath)
@@ -663,29 +663,29 @@ public class LevelDecompiler : MonoBehaviour
 		{
 			using (BinaryWriter binaryWriter = new BinaryWriter(output))
 			{
-				byte[] bytes = GZip.Compress(GZip.Encrypt(levelHeader));
-				byte[] bytes2 = GZip.Compress(GZip.Encrypt(levelEvents));
-				byte[] bytes3 = GZip.Compress(GZip.Encrypt(levelData));
-				byte[] bytes4 = GZip.Compress(GZip.Encrypt(resData));
+				byte[] headerBlock = GZip.Compress(GZip.Encrypt(levelHeader));
+				byte[] eventsBlock = GZip.Compress(GZip.Encrypt(levelEvents));
+				byte[] dataBlock = GZip.Compress(GZip.Encrypt(levelData));
+				byte[] resBlock = GZip.Compress(GZip.Encrypt(resData));
 				binaryWriter.Write(levelAddress);
-				binaryWriter.Write(bytes.Length);
-				binaryWriter.Write(bytes, 0, bytes.Length);
-				binaryWriter.Write(bytes2.Length);
-				binaryWriter.Write(bytes2, 0, bytes2.Length);
-				binaryWriter.Write(bytes3.Length);
-				binaryWriter.Write(bytes3, 0, bytes3.Length);
+				binaryWriter.Write(headerBlock.Length);
+				binaryWriter.Write(headerBlock, 0, headerBlock.Length);
+				binaryWriter.Write(eventsBlock.Length);
+				binaryWriter.Write(eventsBlock, 0, eventsBlock.Length);
+				binaryWriter.Write(dataBlock.Length);
+				binaryWriter.Write(dataBlock, 0, dataBlock.Length);
 				binaryWriter.Write(music.Length);
 				binaryWriter.Write(music, 0, music.Length);
-				binaryWriter.Write(bytes4.Length);
-				binaryWriter.Write(bytes4, 0, bytes4.Length);
+				binaryWriter.Write(resBlock.Length);
+				binaryWriter.Write(resBlock, 0, resBlock.Length);
 				binaryWriter.Write(customSet.theme.Count);
 				for (int i = 0; i < customSet.theme.Count; i++)
 				{
 					for (int j = 0; j <= 7; j++)
 					{
-						byte[] array = customSet.theme[i].Texture[j];
-						binaryWriter.Write(array.Length);
-						binaryWriter.Write(array, 0, array.Length);
+						byte[] texture = customSet.theme[i].Texture[j];
+						binaryWriter.Write(texture.Length);
+						binaryWriter.Write(texture, 0, texture.Length);
 					}
 				}
 				binaryWriter.Close();
@@ -696,24 +696,24 @@ public class LevelDecompiler : MonoBehaviour
 
 	private void SetRandomJumpingCollision()
 	{
-		int num = tg.jumpnum;
-		if (num == 1)
+		int jumpnum = tg.jumpnum;
+		if (jumpnum == 1)
 		{
 			groundedCollisionBlock[16].block[0].x = 0;
 		}
-		if (num == 2)
+		if (jumpnum == 2)
 		{
 			groundedCollisionBlock[16].block[0].x = 1;
 		}
-		if (num == 3)
+		if (jumpnum == 3)
 		{
 			groundedCollisionBlock[16].block[0].x = -1;
 		}
-		if (num == 4)
+		if (jumpnum == 4)
 		{
 			groundedCollisionBlock[16].block[0].x = 2;
 		}
-		if (num == 5)
+		if (jumpnum == 5)
 		{
 			groundedCollisionBlock[16].block[0].x = -2;
 		}
