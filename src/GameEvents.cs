@@ -353,24 +353,24 @@ public class GameEvents : MonoBehaviour
 
         if (checkX < 0 || checkX > 10 || checkY < 0 || checkY >= j.GetLength(2))
             return;
-        if (j[(int)jumpingHeight, checkX, checkY] == 0)
+        if (j[jumpingHeight, checkX, checkY] == 0)
         {
             return;
         }
-        else if ((j[(int)jumpingHeight, checkX, checkY] == 5 && !GlobalValues.MainValues.invencible) || (j[(int)jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 3, checkY] != 0 && !GlobalValues.MainValues.invencible) || (j[(int)jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 3, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 4, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 2, checkY] == 5 && !GlobalValues.MainValues.invencible))
+        else if ((j[jumpingHeight, checkX, checkY] == 5 && !GlobalValues.MainValues.invencible) || (j[jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 3, checkY] != 0 && !GlobalValues.MainValues.invencible) || (j[jumpingHeight, checkX, checkY] == 250 && GlobalValues.MainValues.randers[checkX - 3, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 4, checkY] == 5 && GlobalValues.MainValues.randers[checkX - 2, checkY] == 5 && !GlobalValues.MainValues.invencible))
         {
             sounds[2].Play();
             GlobalValues.InvokeEvents.CameraShake.SetShake(4f, 0.75f, 1f);
             Safe = false;
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 6 && !GlobalValues.MainValues.invencible)
+        else if (j[jumpingHeight, checkX, checkY] == 6 && !GlobalValues.MainValues.invencible)
         {
             sounds[2].Play();
             GlobalValues.InvokeEvents.CameraShake.SetShake(4f, 0.75f, 1f);
             Safe = false;
         }
         #region Jumppad Activator
-        else if (j[(int)jumpingHeight, checkX, checkY] == 22)
+        else if (j[jumpingHeight, checkX, checkY] == 22)
         {
             isJumping = 1;
             sounds[0].Play();
@@ -382,7 +382,7 @@ public class GameEvents : MonoBehaviour
         }
         #endregion
         #region Jump Extendido
-        else if (j[(int)jumpingHeight, checkX, checkY] == 2)
+        else if (j[jumpingHeight, checkX, checkY] == 2)
         {
             superjumpEffect.SetActive(true);
             shadow.SetActive(false);
@@ -396,33 +396,33 @@ public class GameEvents : MonoBehaviour
         }
         #endregion
         #region Gem/Crown/Box Pickup
-        else if (j[(int)jumpingHeight, checkX, checkY] == 20)
+        else if (j[jumpingHeight, checkX, checkY] == 20)
         {
             sounds[3].Play();
             gems++;
-            j[(int)jumpingHeight, checkX, checkY] = 0;
+            j[jumpingHeight, checkX, checkY] = 0;
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
                 tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>().Trigger();
                 tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<Daoju>().Trigger();
             }
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 4)
+        else if (j[jumpingHeight, checkX, checkY] == 4)
         {
             sounds[4].Play();
             crowns++;
-            j[(int)jumpingHeight, checkX, checkY] = 0;
+            j[jumpingHeight, checkX, checkY] = 0;
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
                 tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>().Trigger();
                 tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<Daoju>().Trigger();
             }
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 7)
+        else if (j[jumpingHeight, checkX, checkY] == 7)
         {
             sounds[7].Play();
             boxes++;
-            j[(int)jumpingHeight, checkX, checkY] = 0;
+            j[jumpingHeight, checkX, checkY] = 0;
 
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
@@ -433,25 +433,25 @@ public class GameEvents : MonoBehaviour
         #endregion
 
         #region Dynamic Triggers
-        else if (j[(int)jumpingHeight, checkX, checkY] == 8)
+        else if (j[jumpingHeight, checkX, checkY] == 8)
         {
             tg.levelVisuals[checkX - 2, checkY].Tile?.GetComponentInParent<ManagerDynamicGroups>()?.TriggerGroup(-1, 0, this, checkY, checkX);
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 9)
+        else if (j[jumpingHeight, checkX, checkY] == 9)
         {
             if (tg.levelVisuals[checkX - 2, checkY].Tile != null && tg.levelVisuals[checkX - 2, checkY].Tile.GetComponentInParent<ManagerDynamicGroups>() != null)
             {
                 tg.levelVisuals[checkX - 2, checkY].Tile.GetComponentInParent<ManagerDynamicGroups>().TriggerGroup(0, 1, this, checkY, checkX);
             }
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 10)
+        else if (j[jumpingHeight, checkX, checkY] == 10)
         {
             if (tg.levelVisuals[checkX - 2, checkY].Tile != null && tg.levelVisuals[checkX - 2, checkY].Tile.GetComponentInParent<ManagerDynamicGroups>() != null)
             {
                 tg.levelVisuals[checkX - 2, checkY].Tile.GetComponentInParent<ManagerDynamicGroups>().TriggerGroup(1, 0, this, checkY, checkX);
             }
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 11)
+        else if (j[jumpingHeight, checkX, checkY] == 11)
         {
             if (tg.levelVisuals[checkX - 2, checkY].Tile != null && tg.levelVisuals[checkX - 2, checkY].Tile.GetComponentInParent<ManagerDynamicGroups>() != null)
             {
@@ -460,7 +460,7 @@ public class GameEvents : MonoBehaviour
         }
         #endregion
         #region Button
-        else if (j[(int)jumpingHeight, checkX, checkY] == 12)
+        else if (j[jumpingHeight, checkX, checkY] == 12)
         {
             if (tg.levelVisuals[checkX - 2, checkY].Tile != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<ButtonPlate>() != null)
             {
@@ -470,11 +470,11 @@ public class GameEvents : MonoBehaviour
         #endregion
 
         #region Coin
-        else if (j[(int)jumpingHeight, checkX, checkY] == 21)
+        else if (j[jumpingHeight, checkX, checkY] == 21)
         {
             isYinxing = 1;
             yinxingStart = I.z;
-            j[(int)jumpingHeight, checkX, checkY] = 0;
+            j[jumpingHeight, checkX, checkY] = 0;
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
                 tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>().Trigger();
@@ -487,7 +487,7 @@ public class GameEvents : MonoBehaviour
         #endregion
 
         #region Qingxie
-        else if (j[(int)jumpingHeight, checkX, checkY] == 26)
+        else if (j[jumpingHeight, checkX, checkY] == 26)
         {
             qdeg = float.Parse(tg.levelMemory[checkX - 3, checkY].enemyArgs, GlobalValues.MainValues.GetCI());
             isQingxieL = 1;
@@ -495,7 +495,7 @@ public class GameEvents : MonoBehaviour
         }
         #endregion
         #region Repair
-        else if (j[(int)jumpingHeight, checkX, checkY] == 254)
+        else if (j[jumpingHeight, checkX, checkY] == 254)
         {
             flyEffect.SetActive(true);
             fly_window.SetActive(true);
@@ -512,7 +512,7 @@ public class GameEvents : MonoBehaviour
         }
         #endregion
         #region Reviver
-        else if (j[(int)jumpingHeight, checkX, checkY] == 199)
+        else if (j[jumpingHeight, checkX, checkY] == 199)
         {
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
@@ -526,7 +526,7 @@ public class GameEvents : MonoBehaviour
         #endregion
 
         #region Adaptadores
-        else if (j[(int)jumpingHeight, checkX, checkY] == 158)
+        else if (j[jumpingHeight, checkX, checkY] == 158)
         {
             tantiaostart = I.x;
             tantiaotarget = checkX - 2;
@@ -535,7 +535,7 @@ public class GameEvents : MonoBehaviour
             superjumpEffect.SetActive(true);
             GlobalValues.MainValues.speedtime = 1.5f;
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 159)
+        else if (j[jumpingHeight, checkX, checkY] == 159)
         {
             tantiaostart = I.x;
             tantiaotarget = checkX - 8;
@@ -544,14 +544,14 @@ public class GameEvents : MonoBehaviour
             superjumpEffect.SetActive(true);
             GlobalValues.MainValues.speedtime = 1.5f;
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 160)
+        else if (j[jumpingHeight, checkX, checkY] == 160)
         {
             tantiaostart = I.x;
             tantiaotarget = checkX - 3;
             isJumping = 7;
             jumpStart = checkY;
         }
-        else if (j[(int)jumpingHeight, checkX, checkY] == 161)
+        else if (j[jumpingHeight, checkX, checkY] == 161)
         {
             tantiaostart = I.x;
             tantiaotarget = checkX - 7;
