@@ -6,9 +6,9 @@ public class LockView : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 zero = Vector3.zero;
-		base.transform.LookAt(view);
-		zero.y = base.transform.localEulerAngles.y - 180f;
-		base.transform.localEulerAngles = zero;
+		Vector3 angles = Vector3.zero;
+		transform.LookAt(view);
+		angles.y = transform.localEulerAngles.y - 180f;
+		transform.localEulerAngles = angles;
 	}
 }
