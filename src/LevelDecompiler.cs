@@ -118,7 +118,7 @@ public class LevelDecompiler : MonoBehaviour
 				GlobalValues.MainValues.levelPath = GlobalValues.Methods.NextAvaliableFile();
 				return;
 			}
-			if (!(GlobalValues.MainValues.levelPath != "null"))
+			if (GlobalValues.MainValues.levelPath == "null")
 			{
 				StartCoroutine(BrowseFile());
 				return;
