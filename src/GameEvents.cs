@@ -109,9 +109,9 @@ public class GameEvents : MonoBehaviour
         ct.StartPlay(false);
     }
 
-    public void SetTheme(ThemeCapsule[] a)
+    public void SetTheme(ThemeCapsule[] levelThemes)
     {
-        themes = a;
+        themes = levelThemes;
         themeManager.CompleteChange(themes[0]);
     }
 
@@ -122,16 +122,16 @@ public class GameEvents : MonoBehaviour
         Safe = true;
     }
 
-    public void SetCollisions(byte[,] a, byte[,,] b)
+    public void SetCollisions(byte[,] groundCollisions, byte[,,] enemyCollisions)
     {
-        i = new byte[a.GetLength(0), a.GetLength(1)];
-        iBackup = new byte[a.GetLength(0), a.GetLength(1)];
-        for (int k = 0; k < a.GetLength(0); k++)
+        i = new byte[groundCollisions.GetLength(0), groundCollisions.GetLength(1)];
+        iBackup = new byte[groundCollisions.GetLength(0), groundCollisions.GetLength(1)];
+        for (int k = 0; k < groundCollisions.GetLength(0); k++)
         {
-            for (int m = 0; m < a.GetLength(1); m++)
+            for (int m = 0; m < groundCollisions.GetLength(1); m++)
             {
-                i[k, m] = a[k, m];
-                iBackup[k, m] = a[k, m];
+                i[k, m] = groundCollisions[k, m];
+                iBackup[k, m] = groundCollisions[k, m];
             }
         }
         if(iBackup[3, 2] == 0)
@@ -145,7 +145,7 @@ public class GameEvents : MonoBehaviour
             jumpStart = transform.position.z;
             rend.enabled = false;
         }
-        jBackup = b;
+        jBackup = enemyCollisions;
         j = new byte[jBackup.GetLength(0), jBackup.GetLength(1), jBackup.GetLength(2)];
         for (int k = 0; k < jBackup.GetLength(0); k++)
         {
@@ -349,7 +349,7 @@ public class GameEvents : MonoBehaviour
     private void CheckEnemies(int checkX, int checkY)
     {
         if (GlobalValues.MainValues.preview) return;
-        Vector3 I = transform.position;
+        Vector3 ballPos = transform.position;
 
         if (checkX < 0 || checkX > 10 || checkY < 0 || checkY >= j.GetLength(2))
             return;
@@ -388,7 +388,7 @@ public class GameEvents : MonoBehaviour
             shadow.SetActive(false);
             isJumping = 2;
             sounds[1].Play();
-            jumpStart = I.z;
+            jumpStart = ballPos.z;
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
                 tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>().Trigger();
@@ -473,7 +473,7 @@ public class GameEvents : MonoBehaviour
         else if (j[jumpingHeight, checkX, checkY] == 21)
         {
             isYinxing = 1;
-            yinxingStart = I.z;
+            yinxingStart = ballPos.z;
             j[jumpingHeight, checkX, checkY] = 0;
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
             {
@@ -502,7 +502,7 @@ public class GameEvents : MonoBehaviour
             isJumping = 4;
             shadow.SetActive(false);
             sounds[1].Play();
-            jumpStart = I.z;
+            jumpStart = ballPos.z;
             gameManager.ballRenderer.GetComponent<ShakeObject>().Trigger();
             gameManager.particleEffect.GetComponent<ShakeObject>().Trigger();
             if (tg.levelVisuals[checkX - 2, checkY].Enemy != null && tg.levelVisuals[checkX - 2, checkY].Enemy.GetComponentInParent<PickUpActivator>() != null)
@@ -528,7 +528,7 @@ public class GameEvents : MonoBehaviour
         #region Adaptadores
         else if (j[jumpingHeight, checkX, checkY] == 158)
         {
-            tantiaostart = I.x;
+            tantiaostart = ballPos.x;
             tantiaotarget = checkX - 2;
             isJumping = 5;
             jumpStart = checkY;
@@ -537,7 +537,7 @@ public class GameEvents : MonoBehaviour
         }
         else if (j[jumpingHeight, checkX, checkY] == 159)
         {
-            tantiaostart = I.x;
+            tantiaostart = ballPos.x;
             tantiaotarget = checkX - 8;
             isJumping = 6;
             jumpStart = checkY;
@@ -546,14 +546,14 @@ public class GameEvents : MonoBehaviour
         }
         else if (j[jumpingHeight, checkX, checkY] == 160)
         {
-            tantiaostart = I.x;
+            tantiaostart = ballPos.x;
             tantiaotarget = checkX - 3;
             isJumping = 7;
             jumpStart = checkY;
         }
         else if (j[jumpingHeight, checkX, checkY] == 161)
         {
-            tantiaostart = I.x;
+            tantiaostart = ballPos.x;
             tantiaotarget = checkX - 7;
             isJumping = 8;
             jumpStart = checkY;
