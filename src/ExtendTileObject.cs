@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Once the player passes W, it swaps between txI and txO at random intervals of 0.05 to 1 second.
+/// Once the player passes flickerZ, it swaps between txI and txO at random intervals of 0.05 to 1 second.
 /// </summary>
 public class ExtendTileObject : MonoBehaviour
 {
@@ -12,8 +12,8 @@ public class ExtendTileObject : MonoBehaviour
     public GameObject tile;
 
     private float changeTimer;
-    private bool isTrueByte;
-    private float W;
+    private bool inShown;
+    private float flickerZ;
     private Transform progress;
 
     void Start()
@@ -24,15 +24,15 @@ public class ExtendTileObject : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(progress.position.z > W)
+        if(progress.position.z > flickerZ)
         {
             changeTimer -= Time.deltaTime;
             if(changeTimer <= 0)
             {
                 changeTimer = Random.Range(0.05f, 1);
-                isTrueByte = !isTrueByte;
-                txI.SetActive(isTrueByte);
-                txO.SetActive(!isTrueByte);
+                inShown = !inShown;
+                txI.SetActive(inShown);
+                txO.SetActive(!inShown);
             }
         }
     }
@@ -40,9 +40,9 @@ public class ExtendTileObject : MonoBehaviour
     /// <summary>
     /// Sets the flicker position and enables the component so that Update runs.
     /// </summary>
-    public void Activate(float v)
+    public void Activate(float z)
     {
-        W = v;
+        flickerZ = z;
         this.enabled = true;
     }
 }
