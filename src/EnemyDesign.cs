@@ -26,7 +26,7 @@ public class EnemyDesign : MonoBehaviour {
 
     void OnChange()
     {
-        bool triggered;
+        bool defaultNeeded;
         if (geralType)
         {
             if (GlobalValues.MainValues.levelStyle[0] == 0)
@@ -37,8 +37,7 @@ public class EnemyDesign : MonoBehaviour {
             else
             {
                 if (GlobalValues.MainValues.levelStyle[0] < 1) return;
-                bool defaultUsed;
-                defaultUsed = true;
+                bool defaultUsed = true;
                 foreach (EnemyStyleSetting es in styles)
                 {
                     if (es.type != GlobalValues.MainValues.levelStyle[0])
@@ -62,7 +61,7 @@ public class EnemyDesign : MonoBehaviour {
                 return;
             }
         }
-        triggered = true;
+        defaultNeeded = true;
         foreach (EnemyStyleSetting es in styles)
         {
             if (es.type != GlobalValues.MainValues.levelStyle[type])
@@ -73,13 +72,13 @@ public class EnemyDesign : MonoBehaviour {
         {
             if (es.type == GlobalValues.MainValues.levelStyle[type])
             {
-                triggered = false;
+                defaultNeeded = false;
                 HideDefault();
                 foreach (GameObject me in es.style)
                     me.SetActive(true);
             }
         }
-        if (triggered)
+        if (defaultNeeded)
         {
             UseDefault();
         }
