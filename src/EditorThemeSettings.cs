@@ -25,7 +25,7 @@ public class EditorThemeSettings : MonoBehaviour
     private float color, saturation;
     float intensity = 1;
 
-    public static List<Theme> Cs = new List<Theme>();
+    public static List<Theme> customThemes = new List<Theme>();
 
     public static List<byte[]> TempRes = new List<byte[]>();
 
@@ -43,9 +43,9 @@ public class EditorThemeSettings : MonoBehaviour
 
     public List<List<byte[]>> Textures;
     public RectTransform Content;
-    public void SetCustomTheme(List<Theme> i)
+    public void SetCustomTheme(List<Theme> loadedThemes)
     {
-        Cs = i;
+        customThemes = loadedThemes;
     }
 
     public void EditTheme(int y)
@@ -89,10 +89,10 @@ public class EditorThemeSettings : MonoBehaviour
             newTheme.Texture.Add(TempRes[i]);
             Texture2D t = new Texture2D(0,0);
             t.LoadImage(TempRes[i]);
-            GlobalValues.MainValues.TexturePool[Cs.Count].Add(t);
+            GlobalValues.MainValues.TexturePool[customThemes.Count].Add(t);
         }
 
-        Cs.Add(newTheme);
+        customThemes.Add(newTheme);
     }
     
     public void SetGrayScale()
@@ -118,36 +118,36 @@ public class EditorThemeSettings : MonoBehaviour
         {
             TempRes.Add(new byte[0]);
         }
-        int current = themes.Length + Cs.Count + 1;
-        int max = ((current - 1) / 5) + 1;
-        int x = ((current - 1) % 5) - 2;
-        Debug.LogFormat("x:{0} y:{1} l:{2}", max, x, current);
-        CustomThemeButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(x * 90, 46 - max * 90);
+        int slot = themes.Length + customThemes.Count + 1;
+        int row = ((slot - 1) / 5) + 1;
+        int column = ((slot - 1) % 5) - 2;
+        Debug.LogFormat("x:{0} y:{1} l:{2}", row, column, slot);
+        CustomThemeButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(column * 90, 46 - row * 90);
         themeWindow.SetActive(true);
         foreach (GameObject i in Buttons)
         {
             Destroy(i);
         }
         Buttons.Clear();
-        for (int j = 0; j < Cs.Count; j++)
+        for (int j = 0; j < customThemes.Count; j++)
         {
-            int current2 = themes.Length + j + 1;
-            int max2 = ((current2 - 1) / 5) + 1;
-            int x2 = ((current2 - 1) % 5) - 2;
-            GameObject temp = Instantiate(Base);
-            temp.transform.parent = Content;
-            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x2 * 90, 46 - max2 * 90);
-            temp.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            int buttonSlot = themes.Length + j + 1;
+            int buttonRow = ((buttonSlot - 1) / 5) + 1;
+            int buttonColumn = ((buttonSlot - 1) % 5) - 2;
+            GameObject themeButton = Instantiate(Base);
+            themeButton.transform.parent = Content;
+            themeButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(buttonColumn * 90, 46 - buttonRow * 90);
+            themeButton.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             Debug.LogFormat("{0}",(-j-1));
             int t = j;
-            temp.GetComponent<Button>().onClick.AddListener(delegate { ChangeTheme(-t-1); });
-            temp.SetActive(true);
+            themeButton.GetComponent<Button>().onClick.AddListener(delegate { ChangeTheme(-t-1); });
+            themeButton.SetActive(true);
             Texture2D tex = new Texture2D(0, 0);
-            tex.LoadImage(Cs[j].Texture[6]);
-            temp.GetComponentsInChildren<Image>()[1].sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height),Vector2.zero);
-            Buttons.Add(temp);
+            tex.LoadImage(customThemes[j].Texture[6]);
+            themeButton.GetComponentsInChildren<Image>()[1].sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height),Vector2.zero);
+            Buttons.Add(themeButton);
         }
-        Content.sizeDelta = new Vector2(0, max * 90 + 90);
+        Content.sizeDelta = new Vector2(0, row * 90 + 90);
     }
 
     public void evaluateGrayScale()
@@ -167,36 +167,36 @@ public class EditorThemeSettings : MonoBehaviour
     {
         Debug.LogFormat("{0} {1}",i,j);
         Texture2D t = new Texture2D(0, 0);
-        t.LoadImage(Cs[i].Texture[j]);
+        t.LoadImage(customThemes[i].Texture[j]);
         return Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero);
     }
 
     public static Texture getTexture(int i, int j)
     {
         Texture2D t = new Texture2D(0, 0);
-        t.LoadImage(Cs[i].Texture[j]);
+        t.LoadImage(customThemes[i].Texture[j]);
         return t;
     }
 
-    public void ChangeTheme(int Theme)
+    public void ChangeTheme(int themeID)
     {
         themeWindow.SetActive(false);
         for (int i = 0; i < editorCore.themes.Length; i++)
         {
             if (editorCore.themes[i].Tile == editingCapsule)
             {
-                editorCore.themes[i].ThemeID = Theme;
+                editorCore.themes[i].ThemeID = themeID;
                 editorCore.themes[i].levelDesign = new LevelDesign[1];
                 editorCore.themes[i].levelDesign[0] = LevelDesign.New(0, 0);
-                designEditor.UpdateTheme(Theme, i);
+                designEditor.UpdateTheme(themeID, i);
             }
         }
-        Debug.Log(Theme);
+        Debug.Log(themeID);
 
-        if (Theme < 0)
-            themeIndicator.sprite = getSprite(-1 - Theme,6);
+        if (themeID < 0)
+            themeIndicator.sprite = getSprite(-1 - themeID,6);
         else
-            themeIndicator.sprite = themes[Theme].indicator;
+            themeIndicator.sprite = themes[themeID].indicator;
     }
 
     public void Close()

@@ -651,7 +651,7 @@ public class LevelDecompiler : MonoBehaviour
 
 	private void SaveLevel(string levelPath)
 	{
-		customSet.theme = EditorThemeSettings.Cs;
+		customSet.theme = EditorThemeSettings.customThemes;
 		resData = customSet.toString();
 		Debug.Log(resData.Length);
 		if (levelPath == "new")
