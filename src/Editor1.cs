@@ -44,7 +44,7 @@ public class Editor1 : MonoBehaviour
     int crowns;
 	int gems;
 	int boxes;
-	UnityEngine.Camera mainCamera;
+	Camera mainCamera;
 	Editor1.Object[,] nodes;
 	GameObject startPosView;
 	Coroutine customCheck;
@@ -504,12 +504,12 @@ public class Editor1 : MonoBehaviour
         if (canBuild == 0)
             return;
         //find the tile that's being interacted with (mwehehehehe)
-        Vector3 temp = mainCamera.ScreenToWorldPoint(new UnityEngine.Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
+        Vector3 worldPos = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane));
 
         int x;
         int y;
-        x = Mathf.RoundToInt(temp.x);
-        y = Mathf.RoundToInt(temp.z);
+        x = Mathf.RoundToInt(worldPos.x);
+        y = Mathf.RoundToInt(worldPos.z);
         if (x < 0 || x > 4 || y < 0 || y > nodes.GetLength(1) - 1)
             return;
         
@@ -619,12 +619,12 @@ public class Editor1 : MonoBehaviour
 			if (Input.GetMouseButtonDown(0))
 			{
 				// convert mouse position on camera to world position.
-				Vector3 temp = mainCamera.ScreenToWorldPoint(new UnityEngine.Vector3(Input.mousePosition.x, Input.mousePosition.y, UnityEngine.Camera.main.nearClipPlane));
+				Vector3 worldPos = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane));
 
 				int x;
 				int y;
-				x = Mathf.RoundToInt(temp.x);
-				y = Mathf.RoundToInt(temp.z);
+				x = Mathf.RoundToInt(worldPos.x);
+				y = Mathf.RoundToInt(worldPos.z);
 
 				if (x != mouseXI || y != mouseYI)
 				{
@@ -682,49 +682,49 @@ public class Editor1 : MonoBehaviour
     #region Unsafe API
 
     public void ClearThemeInteraction(int y) {
-        int a = 0;
-        ThemeCapsule[] temp = new ThemeCapsule[themes.Length - 1];
+        int removed = 0;
+        ThemeCapsule[] kept = new ThemeCapsule[themes.Length - 1];
         for (int i = 0; i < themes.Length; i++) {
-            if (i == themes.Length - 1 && a == 0) {
+            if (i == themes.Length - 1 && removed == 0) {
                 Destroy(themes[i].indicator.gameObject);
                 break;
             }
                 
-            temp[i - a] = themes[i].Copy();
+            kept[i - removed] = themes[i].Copy();
             if (themes[i].Tile == y) {
-                a = 1;
+                removed = 1;
                 Destroy(themes[i].indicator.gameObject);
             }
         }
 
-        themes = new ThemeCapsule[temp.Length];
+        themes = new ThemeCapsule[kept.Length];
         for (int i = 0; i < themes.Length; i++)
-            themes[i] = temp[i].Copy();
+            themes[i] = kept[i].Copy();
     }
 
     public void ClearFilterInteraction(int y) //跟上代码基本一致
     {
-        int a = 0;
-        FilterCapsule[] temp = new FilterCapsule[filters.Length - 1];
+        int removed = 0;
+        FilterCapsule[] kept = new FilterCapsule[filters.Length - 1];
         for (int i = 0; i < filters.Length; i++)
         {
-            if (i == filters.Length - 1 && a == 0)
+            if (i == filters.Length - 1 && removed == 0)
             {
                 Destroy(filters[i].indicator.gameObject);
                 break;
             }
 
-            temp[i - a] = filters[i].Copy();
+            kept[i - removed] = filters[i].Copy();
             if (filters[i].Tile == y)
             {
-                a = 1;
+                removed = 1;
                 Destroy(filters[i].indicator.gameObject);
             }
         }
 
-        filters = new FilterCapsule[temp.Length];
+        filters = new FilterCapsule[kept.Length];
         for (int i = 0; i < filters.Length; i++)
-            filters[i] = temp[i].Copy();
+            filters[i] = kept[i].Copy();
     }
     
     public static ThemeCapsule[] AddTheme(ThemeCapsule[] themes, ThemeCapsule newTheme)
