@@ -21,17 +21,16 @@ public class LevelDesignEditor : MonoBehaviour
 
 	public void SelectOpion(int optionID)
 	{
-		foreach (Transform item in optionList.transform)
+		foreach (Transform child in optionList.transform)
 		{
-			Object.Destroy(item.gameObject);
+			Destroy(child.gameObject);
 		}
-		Object.Instantiate(buttonReference, optionList.transform).GetComponent<DesignSelectorButtonManager>().SetInfo(byte.Parse($"{optionID}"), 0, capsuleID, "Default");
-		DesignCapsule[] options = settings[optionID].options;
-		foreach (DesignCapsule designCapsule in options)
+		Instantiate(buttonReference, optionList.transform).GetComponent<DesignSelectorButtonManager>().SetInfo(byte.Parse($"{optionID}"), 0, capsuleID, "Default");
+		foreach (DesignCapsule designCapsule in settings[optionID].options)
 		{
 			if (designCapsule.allowedThemes.Contains(currentThemeID) || currentThemeID < 0)
 			{
-				Object.Instantiate(buttonReference, optionList.transform).GetComponent<DesignSelectorButtonManager>().SetInfo(byte.Parse($"{optionID}"), designCapsule.DesignID, capsuleID, designCapsule.capsuleName);
+				Instantiate(buttonReference, optionList.transform).GetComponent<DesignSelectorButtonManager>().SetInfo(byte.Parse($"{optionID}"), designCapsule.DesignID, capsuleID, designCapsule.capsuleName);
 			}
 		}
 	}
