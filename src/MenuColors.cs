@@ -22,8 +22,7 @@ public class MenuColors : MonoBehaviour
 
         RenderSettings.fogColor = color;
 
-        Color cameraColor = color;
-        effectCamera.backgroundColor = cameraColor;
+        effectCamera.backgroundColor = color;
         cubes.SetColor ("_EmisColor", Color.HSVToRGB (Random.Range (0f, 1f), cubesSaturation, cubesValue));
     }
 }

@@ -27,8 +27,6 @@ public class MenuSettings : MonoBehaviour
 
     private void LoadSettings()
     {
-        float a = PlayerPrefs.GetFloat("Sensibility");
-
         // A missing key reads as 0, so a first launch, or any stored value below 1, is raised to
         // 1.
         if (PlayerPrefs.GetFloat("Sensibility") < 1f)
