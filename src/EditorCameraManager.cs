@@ -22,29 +22,29 @@ public class EditorCameraManager : MonoBehaviour
         GlobalValues.MainValues.lastEditorPos = transform.position.z;
     }
 
-    int t;
+    int shownTheme;
 	// Update is called once per frame
 	void Update () {
         Vector3 t = transform.position;
         t.z = Mathf.Clamp(t.z + Input.GetAxis("Vertical") * Time.deltaTime * speed * 10, 0, 8181);
-        int th = 1;
+        int themeID = 1;
         int sh = 0;
-        int lt = -2;
+        int lastTile = -2;
         while (sh < editor.themes.Length)
         {
-            if (editor.themes[sh].Tile < t.z + 0.5f && editor.themes[sh].Tile > lt)
+            if (editor.themes[sh].Tile < t.z + 0.5f && editor.themes[sh].Tile > lastTile)
             {
-                lt = editor.themes[sh].Tile;
-                th = editor.themes[sh].ThemeID;
+                lastTile = editor.themes[sh].Tile;
+                themeID = editor.themes[sh].ThemeID;
             }
             sh++;
         }
         transform.position = t;
 
-        if (this.t != th)
+        if (shownTheme != themeID)
         {
-            tm.ChangeTheme(th, false);
-            this.t = th;
+            tm.ChangeTheme(themeID, false);
+            shownTheme = themeID;
         }
     }
 }
