@@ -72,28 +72,28 @@ public class EditorSelectionMenu : MonoBehaviour {
                 Transform t = Instantiate(buttonTemplate, Vector3.zero, Quaternion.identity, sLot.block);
                 // set its initial position
                 t.localPosition = new Vector3(sLot.startX + layerCounter * sLot.horizontalSpace, sLot.startY + verticalCounter * sLot.verticalSpace, 0);
-                ButtonHolder temp = t.GetComponent<ButtonHolder>();
+                ButtonHolder holder = t.GetComponent<ButtonHolder>();
                 // set its correct block
-                temp.editor = i;
+                holder.editor = i;
                 if (j == 0)
-                    temp.button.colors = ColorBlock.defaultColorBlock;
+                    holder.button.colors = ColorBlock.defaultColorBlock;
                 if (j > 0)
                 {
                     // The prefab checks for the optional thumbnail, and if it doesnt exist, the selection's icon is used
                     if (mySetup.capsules[j - 1].thumb != null)
-                        temp.optionalImage.sprite = mySetup.capsules[j-1].thumb;
+                        holder.optionalImage.sprite = mySetup.capsules[j-1].thumb;
                     else
-                        temp.optionalImage.sprite = mySetup.capsules[j - 1].selections[0].icon;
+                        holder.optionalImage.sprite = mySetup.capsules[j - 1].selections[0].icon;
                     // the prefab is set to be multiselect if and only if we actually have more than 1 selection for the capsule
-                    temp.mult = mySetup.capsules[j - 1].selections.Length > 1;
+                    holder.mult = mySetup.capsules[j - 1].selections.Length > 1;
 
                     // the selectable call is for the prefab to check for those options
-                    temp.Selectable(i);
+                    holder.Selectable(i);
                 }
                 // buttonID is for the method to communicate exactly which button was pressed
-                temp.buttonID = j;
+                holder.buttonID = j;
                 // Adds the button to the list
-                buttons[i][j] = temp;
+                buttons[i][j] = holder;
                 verticalCounter += 1;
             }
             // At the end, set the blocks visual sizes to fit the buttons
