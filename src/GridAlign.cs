@@ -9,10 +9,10 @@ public class GridAlign : MonoBehaviour
 
 	void Update ()
 	{
-		Vector3 a = grid.position;
+		Vector3 position = grid.position;
 		// Snaps to the camera's nearest whole z plus 0.5, e.g. camera at 12.3 puts the grid at
 		// 12.5.
-		a.z = Mathf.Round(mainCamera.position.z) + 0.5f;
-		grid.position = a;
+		position.z = Mathf.Round(mainCamera.position.z) + 0.5f;
+		grid.position = position;
 	}
 }

@@ -39,11 +39,11 @@ public class LevelSettingsManager : MonoBehaviour
 
 	public void SetLevelSpeed(string speed)
 	{
-		float num = float.TryParse(speed, out float typed) ? typed : speedSlider.value;
-		num = Mathf.Clamp(num, 6f, 12.5f);
-		levelSpeed.text = num.ToString("0.000");
-		speedSlider.value = float.Parse(num.ToString("0.000"));
-		editor.levelSettings[4] = num.ToString("0.000");
+		float newSpeed = float.TryParse(speed, out float typed) ? typed : speedSlider.value;
+		newSpeed = Mathf.Clamp(newSpeed, 6f, 12.5f);
+		levelSpeed.text = newSpeed.ToString("0.000");
+		speedSlider.value = float.Parse(newSpeed.ToString("0.000"));
+		editor.levelSettings[4] = newSpeed.ToString("0.000");
 	}
 
 	public void SetLevelSpeed(float speed)

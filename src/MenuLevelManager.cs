@@ -61,8 +61,8 @@ public class MenuLevelManager : MonoBehaviour
         GlobalValues.MainValues.lastEditorPos = 0;
     }
 
-    public void SelectLevel (string path, LevelCapsule dc, MenuLevelDisplay mld) {
-        currentSettings = dc;
+    public void SelectLevel (string path, LevelCapsule capsule, MenuLevelDisplay mld) {
+        currentSettings = capsule;
         dialogMenu.SetActive (true);
 
         for (int i = 0; i < names.Length; i++) {
