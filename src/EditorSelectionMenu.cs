@@ -100,23 +100,23 @@ public class EditorSelectionMenu : MonoBehaviour {
             switch (i)
             {
                 case 0:
-                    RectTransform l = groundSetup.block.GetComponent<RectTransform>();
-                    Vector2 gr = l.sizeDelta;
-                    gr.x =   sLot.startX + layerCounter * sLot.horizontalSpace + sLot.horizontalSpace / 2;
-                    l.sizeDelta = gr;
+                    RectTransform groundRect = groundSetup.block.GetComponent<RectTransform>();
+                    Vector2 groundSize = groundRect.sizeDelta;
+                    groundSize.x =   sLot.startX + layerCounter * sLot.horizontalSpace + sLot.horizontalSpace / 2;
+                    groundRect.sizeDelta = groundSize;
                     break;
                 case 1:
-                    RectTransform lr = enemySetup.block.GetComponent<RectTransform>();
-                    Vector2 er = lr.sizeDelta;
-                    er.x =   sLot.startX + layerCounter * sLot.horizontalSpace + sLot.horizontalSpace / 2;
-                    lr.sizeDelta = er;
+                    RectTransform enemyRect = enemySetup.block.GetComponent<RectTransform>();
+                    Vector2 enemySize = enemyRect.sizeDelta;
+                    enemySize.x =   sLot.startX + layerCounter * sLot.horizontalSpace + sLot.horizontalSpace / 2;
+                    enemyRect.sizeDelta = enemySize;
                     break;
                 case 2:
                     Debug.Log(layerCounter);
-                    RectTransform r = itemSetup.block.GetComponent<RectTransform>();
-                    Vector2 v = r.sizeDelta;
-                    v.x = sLot.startX + layerCounter * sLot.horizontalSpace + sLot.horizontalSpace / 2;
-                    r.sizeDelta = v;
+                    RectTransform itemRect = itemSetup.block.GetComponent<RectTransform>();
+                    Vector2 itemSize = itemRect.sizeDelta;
+                    itemSize.x = sLot.startX + layerCounter * sLot.horizontalSpace + sLot.horizontalSpace / 2;
+                    itemRect.sizeDelta = itemSize;
                     break;
                 default:
                     break;
