@@ -16,7 +16,7 @@ public class ErrorCatcher : MonoBehaviour
     {
         if (MainCatcher != null)
         {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
             return;
         }
         MainCatcher = this;
