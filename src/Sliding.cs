@@ -10,7 +10,7 @@ public class Sliding : MonoBehaviour {
 
     public Transform rolling;
 
-    public bool r;
+    public bool mirrored;
 
     Vector3 startPos;
 
@@ -27,9 +27,9 @@ public class Sliding : MonoBehaviour {
             startPos = transform.parent.parent.parent.localPosition;
             startPos.z = transform.position.z;
 
-            if (r)
+            if (mirrored)
             {
-                // steps comes from lane x: x=-1 gives 1 normally, and x=1 gives 1 when r. The
+                // steps comes from lane x: x=-1 gives 1 normally, and x=1 gives 1 when mirrored. The
                 // result must be a whole number from 0 to 255 for byte.Parse.
                 steps = byte.Parse(((startPos.x - 2) * -1).ToString());
             }
@@ -58,14 +58,14 @@ public class Sliding : MonoBehaviour {
             float progress = UnclampedInverseLerp(startPos.z, startPos.z - speed, progressPos.position.z + (steps * 2) + 0.5f) + offset;
 
             float dimension = 1f;
-            if (r){
+            if (mirrored){
                 dimension = -1f;
             }
 
             Vector3 pos = startPos;
 
             // Sin(πp + 3π/2) shifted by 1 and halved runs from 0 to 1 as p goes from 0 to 1. The
-            // slide therefore covers 4 units, mirrored by r.
+            // slide therefore covers 4 units, to the left when mirrored.
             pos.x = startPos.x + ((Mathf.Sin(progress * Mathf.PI + 4.712389f) + 1) / 2) * 4 * dimension;
 
             transform.position = pos;
@@ -74,7 +74,7 @@ public class Sliding : MonoBehaviour {
         else
         {
             float dimension = 1f;
-            if (r)
+            if (mirrored)
             {
                 dimension = -1f;
             }

@@ -1298,7 +1298,7 @@ public class TileGenerator : MonoBehaviour
 
                 Sliding withRight = parentGRL.gameObject.AddComponent<Sliding>();
                 withRight.steps = byte.Parse(((secondclock - 4) * (-1)).ToString());
-                withRight.r = true;
+                withRight.mirrored = true;
 
                 break;
             case 3: //.><..><.
